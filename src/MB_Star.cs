@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Star.
+/// </summary>
+public class MB_Star : MonoBehaviour 
+{
+}
