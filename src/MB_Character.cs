@@ -843,7 +843,7 @@ public class MB_Character : MonoBehaviour
 	{
 		// Also runs before play starts so the camera and timers keep working during the intro
 		// states.
-		if( m_game.IsPlaying() || m_game.GetState() <= MB_Game.MB_GameState.MB_GameStatePostStart ) {
+		if( m_game.IsPlaying() || m_game.GetState() <= MB_Game.MB_GameState.MB_GameStateStart ) {
 			// increment timer
 			m_stateTime									+= Time.deltaTime;
 			
@@ -1061,7 +1061,7 @@ public class MB_Character : MonoBehaviour
 	
 	public void OnCollisionEnter( Collision other )
 	{
-		if( !m_dead && m_state != MB_CharacterState.MB_CharacterStateOnWheel && m_game.GetState() != MB_Game.MB_GameState.MB_GameStateWaiting && m_game.GetState() != MB_Game.MB_GameState.MB_GameStatePreStart ) {
+		if( !m_dead && m_state != MB_CharacterState.MB_CharacterStateOnWheel && m_game.GetState() != MB_Game.MB_GameState.MB_GameStateWait && m_game.GetState() != MB_Game.MB_GameState.MB_GameStatePreStart ) {
 			// get components
 			MB_Wall wall								= other.gameObject.GetComponent<MB_Wall>();
 		

@@ -76,7 +76,7 @@ public class MB_FirstTime : MonoBehaviour
         MB_PersistentData.m_instance.PlaySound(src, true);
       }
       else
-        MB_PersistentData.m_instance.PlaySound("Menu");
+        MB_PersistentData.m_instance.PlaySound("Menu", false);
     }
     // Clears input left over from the previous scene, so it cannot press the start button.
     Input.ResetInputAxes();

@@ -1,6 +1,6 @@
 using UnityEngine;
 using System;
-using MB_Menu;
+using static MB_Menu;
 
 /// <summary>
 /// In-game overlay drawn with IMGUI: timer, progress gauge, owned power-ups and cursor, then

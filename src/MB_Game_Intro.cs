@@ -1,5 +1,5 @@
 using UnityEngine;
-using MB_Menu;
+using static MB_Menu;
 
 /// <summary>
 /// Pre-level screen showing the level number, the current score and the best score with its

@@ -767,7 +767,7 @@ public class MB_Game_Result : MonoBehaviour
 			GUI.DrawTexture(Utility_Misc.UpdateDimension(frame), m_achievement.m_texture);
 		
 		// Display score submitted 
-		if (MB_PersistentData.m_instance.m_playingData.m_win && MB_PersistentData.m_instance.GetLeaderBoard().GetSentScoreOk() != MB_LeaderBoard.eScore.LEADER_BOARD_NONE)
+		if (MB_PersistentData.m_instance.m_playingData.m_win && MB_PersistentData.m_instance.GetLeaderBoard().GetSentScoreOk() != MB_LeaderBoard.MB_ScoreAck.MB_ScoreAck_None)
 		{
 			string text = string.Empty;
 			text = MB_PersistentData.m_instance.GetText(15) + (MB_PersistentData.m_instance.GetLeaderBoard().GetRankDelta() > 0 ? " +" + MB_PersistentData.m_instance.GetLeaderBoard().GetRankDelta() + " " + MB_PersistentData.m_instance.GetText(74) : string.Empty);

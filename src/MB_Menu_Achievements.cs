@@ -99,6 +99,6 @@ public class MB_Menu_Achievements : MonoBehaviour
 		}
 		
 		// Called every OnGUI pass so Game Center overlays keep drawing while this screen is shown.
-		MB_PersistentData.m_instance.GetGameCenter().OnGUIDisplay(isAuthenticating: false);
+		MB_PersistentData.m_instance.GetGameCenter().OnGUIDisplay(false);
 	}
 }

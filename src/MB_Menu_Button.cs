@@ -61,7 +61,7 @@ public class MB_Menu_Button
 	private AudioSource				m_buttonSound;
 
 	// Button code
-	public bool GuiButton(Rect rect, string str, GUIStyle style, bool blocked, GUIStyle styleFont = null, bool styleFirst = false)
+	public bool GuiButton(Rect rect, string str, GUIStyle style, bool blocked = false, GUIStyle styleFont = null, bool styleFirst = false)
 	{
 		bool ret = false;
 

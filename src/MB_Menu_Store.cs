@@ -286,7 +286,7 @@ public class MB_Menu_Store : MonoBehaviour
         // Buy applies to items bought again and again (BuyForever) or normal items not yet owned;
         // an owned normal item becomes Equip only on the players tab, otherwise no button is
         // shown.
-        if (item.m_state == MB_PersistentData.MB_ShopItemState.MB_StateBuyForever || (item.m_state == MB_PersistentData.MB_ShopItemState.MB_StateNormal && item.m_owned == 0))
+        if (item.m_state == MB_PersistentData.MB_ShopItemState.MB_StateBuyForever || (item.m_state == MB_PersistentData.MB_ShopItemState.MB_StateBuyOnce && item.m_owned == 0))
         {
             state = MB_StoreItemState.MB_StateBuy;
         }

@@ -1594,6 +1594,7 @@ public class MB_PersistentData : MonoBehaviour
 	{
 		public List<string> 	m_texts;
 		public string 			m_language = "_En";
+		public const int		MB_JAPANESE = 11;
 	};
 
 	public MB_Language[]	m_languages;
