@@ -683,13 +683,13 @@ public class MB_Character : MonoBehaviour
 			m_shields[1].renderer.material.SetTexture( "_MainTex", m_bonuses[index].m_anim02 );
 			
 			MB_Animation sprite							= m_shields[1].GetComponent<MB_Animation>();
-			// The second shield texture stays on frame 0 until its last loop, then its frame
-			// follows the seconds left, animating the bonus running out.
+			// The second shield texture stays on frame 0 until its last loop, then plays that loop
+			// once at the sprite's fps, animating the bonus running out.
 			if( m_bonuses[index].GetTime() <= m_bonuses[index].m_timeMax - sprite.GetLoopTime() ) {
 				sprite.m_fixedFrame						= 0;
 			}
 			else {
-				sprite.m_fixedFrame						= ( int )( m_bonuses[index].GetTime() - ( m_bonuses[index].m_timeMax - sprite.GetLoopTime() ) );
+				sprite.m_fixedFrame						= ( int )( ( m_bonuses[index].GetTime() - ( m_bonuses[index].m_timeMax - sprite.GetLoopTime() ) ) * sprite.m_fps );
 			}
 			
 			return true;

@@ -83,10 +83,9 @@ public class MB_Menu_Credits : MonoBehaviour
 			if (m_filmsData[i].m_timer >= m_filmsData[i].m_timerMax)
 			{
 				m_filmsData[i].m_timer = 0.0f;
-				// The pick ranges over the number of film slots, not over the frame textures;
-				// m_films needs at least m_filmsData.Length + 1 entries because the draw below
-				// adds one to skip the overlay at index 0.
-				m_filmsData[i].m_index = Random.Range(0, m_filmsData.Length);
+				// Picks one of the frame textures; the draw below adds one to skip the overlay at
+				// index 0.
+				m_filmsData[i].m_index = Random.Range(0, m_films.Length - 1);
 			}
 		}
 		

@@ -192,9 +192,9 @@ public class MB_Tutorial : MonoBehaviour
 				GUI.DrawTexture(Utility_Misc.UpdateDimension(m_underlines[j], animationOffset), m_underLine);
 			}
 			
-			// Each page draws exactly three entries no matter what m_maxPerPage is, and m_indexes
-			// and m_pictures must hold (max+1)*m_maxPerPage entries.
-			for(j = 0; j < 3; j++)
+			// Each page draws m_maxPerPage entries, and m_indexes and m_pictures must hold
+			// (max+1)*m_maxPerPage entries.
+			for(j = 0; j < m_maxPerPage; j++)
 			{
 				// texts
 				Utility_Misc.DrawText(Utility_Misc.UpdateDimension(m_texts[j], animationOffset), MB_PersistentData.m_instance.GetText(MB_PersistentData.m_instance.m_firstTutorialIndex + m_indexes[i * m_maxPerPage + j]), m_style01, false, 0, 0, m_style01.normal.textColor, Color.black, TextAnchor.MiddleCenter, Vector3.one);
