@@ -94,6 +94,7 @@ namespace UnityEngine
 		byte[] m_bytes;
 		string m_error;
 		Texture2D m_texture;
+		string m_name;
 
 		public WWW(string url) : this(url, null) {}
 
@@ -103,6 +104,7 @@ namespace UnityEngine
 			Uri uri;
 			if(!string.IsNullOrEmpty(server) && Uri.TryCreate(url, UriKind.Absolute, out uri))
 				url = server.TrimEnd('/') + uri.PathAndQuery;
+			m_name = Path.GetFileNameWithoutExtension(url.Split('?')[0]);
 			m_task = Task.Run(async () =>
 			{
 				try
@@ -131,7 +133,7 @@ namespace UnityEngine
 			get
 			{
 				Wait();
-				return m_texture ?? (m_texture = Texture2D.FromBytes(m_bytes, ""));
+				return m_texture ?? (m_texture = Texture2D.FromBytes(m_bytes, m_name));
 			}
 		}
 	}

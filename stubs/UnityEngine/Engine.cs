@@ -216,7 +216,8 @@ namespace UnityEngine
 				s_in.m_tap = null;
 				return true;
 			}
-			if(s_in.m_press != null && (s_in.m_press == text || s_in.m_press == texture))
+			// A press reaches only a control that is on the screen.
+			if(s_in.m_press != null && (s_in.m_press == text || s_in.m_press == texture) && screen.x + screen.width > 0 && screen.x < Screen.width && screen.y + screen.height > 0 && screen.y < Screen.height)
 			{
 				s_in.m_press = null;
 				return true;
