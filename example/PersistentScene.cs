@@ -14,6 +14,7 @@ public static class PersistentScene
 		GameObject go = new GameObject("PersistentData");
 		MB_PersistentData data = go.AddComponent<MB_PersistentData>();
 		data.m_menuState = MB_Menu.MB_MenuState.MB_MenuStateIntro;
+		data.m_applicationLite = System.Environment.GetEnvironmentVariable("LITE") == "1";
 		// Wheel sizes 0..2: degrees per second and seconds a steam wheel holds the character.
 		data.m_wheelSpeedBySize = new int[] { 120, 90, 60 };
 		data.m_wheelLifeBySize = new int[] { 2, 3, 4 };

@@ -26,6 +26,7 @@ public abstract class GameTest : IDisposable
 		Environment.SetEnvironmentVariable("PLAYERPREFS", m_prefs);
 		Environment.SetEnvironmentVariable("DEVICE_ID", null);
 		Environment.SetEnvironmentVariable("FACEBOOK_ID", null);
+		Environment.SetEnvironmentVariable("LITE", null);
 		Clean();
 		Scenes.Register();
 	}

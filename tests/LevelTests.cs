@@ -159,11 +159,12 @@ public class LevelTests : GameTest
 
 	// Job 17.
 	[Fact]
-	public void AdsShowOnTheFinishLineAndTheResultsAndTapjoyClosesInTheLiteEdition()
+	public void AdsShowOnTheFinishLineAndTheResultsAndTapjoysBannerInTheLiteEdition()
 	{
+		System.Environment.SetEnvironmentVariable("LITE", "1");
 		Engine.LoadScene("World_01_03");
-		Data.m_applicationLite = true;
 		Run(1);
+		Assert.True(Printed("tapjoy banner shown at 0, 885"), Seen());
 		Texture banner = Obj("Finish").renderer.material.mainTexture;
 		Assert.True(banner.width == 320 && banner.height == 50);
 		Assert.True(Obj("Bonus_Pub").active);

@@ -1,4 +1,5 @@
-// Stands in for the Tapjoy Android plugin (banner ads): no ad is ever served; calls are printed.
+// Stands in for the Tapjoy Android plugin (banner ads): no ad content and no network. A display ad is
+// always ready on the next frame; showing and closing the banner are printed.
 using System;
 using System.Collections;
 using UnityEngine;
@@ -11,7 +12,7 @@ public class TapjoyAndroidManager : PluginManager
 	public static event Action<string> getDisplayAdResponseFailedEvent;
 	public static event Action getDisplayAdResponseEvent;
 
-	public static void GetDisplayAdResponseFailed(string error) { if (getDisplayAdResponseFailedEvent != null) getDisplayAdResponseFailedEvent(error); }
+	public static void GetDisplayAdResponse() { if (getDisplayAdResponseEvent != null) getDisplayAdResponseEvent(); }
 }
 
 public static class TapjoyAndroid
@@ -22,7 +23,7 @@ public static class TapjoyAndroid
 
 	public static void getDisplayAd()
 	{
-		PluginManager.Later(() => TapjoyAndroidManager.GetDisplayAdResponseFailed("no ad"));
+		PluginManager.Later(TapjoyAndroidManager.GetDisplayAdResponse);
 	}
 
 	public static void showDisplayAd(int x, int y)
