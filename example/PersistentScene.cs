@@ -87,7 +87,9 @@ public static class PersistentScene
 		Swelen swelen = go.AddComponent<Swelen>();
 		swelen.slotIdentifier = "game-slot";
 		swelen.displayBanner = false;	// the finish line and the results page show its banner
-		go.AddComponent<MB_SocialNetwork>();
+		MB_SocialNetwork social = go.AddComponent<MB_SocialNetwork>();
+		social.m_faceBookAppID = "123456789012345";
+		social.m_appIconPath = Services + "icons/";
 		MB_StoreKit store = go.AddComponent<MB_StoreKit>();
 		// Product indexes as MB_PersistentData.ItemPurchased reads them (1 has no effect there).
 		store.m_iandroidItemsID = new string[] { "worlds_02_03", "unused_1", "worlds_04_05", "bonus_pack", "all_worlds", "coins_1000", "coins_5000", "coins_10000" };

@@ -21,6 +21,8 @@ public class AccountTests : GameTest
 		Assert.True(Texts().Contains("Log out") && !Texts().Contains("Connect with Facebook"), Seen());
 
 		// Another phone signs in to the same account: its save or the account's?
+		string prefs = Environment.GetEnvironmentVariable("PLAYERPREFS");
+		string firstSave = System.IO.File.ReadAllText(prefs);
 		Clean();
 		PlayerPrefs.DeleteAll();
 		Environment.SetEnvironmentVariable("DEVICE_ID", "device-0002");
@@ -42,6 +44,15 @@ public class AccountTests : GameTest
 		Assert.True(Printed("facebook logout") && Texts().Contains("Connect with Facebook"), Seen());
 		Assert.Equal("", PlayerPrefs.GetString("FacebookID"));
 		Assert.Equal(0, PlayerPrefs.GetInt("Player_Coins"));
+		Assert.True(PlayerPrefs.GetString("Player_Id") != first && Texts().Contains("ID: " + PlayerPrefs.GetString("Player_Id")), Seen());
+
+		// Only that phone left the account: the first one's next start still has the account's save.
+		System.IO.File.WriteAllText(prefs, firstSave);
+		Clean();
+		Environment.SetEnvironmentVariable("DEVICE_ID", null);
+		ToMainMenu();
+		Assert.True(PlayerPrefs.GetInt("Player_Coins") == 777 && PlayerPrefs.GetString("FacebookID") == Account, Seen());
+		Assert.Equal(first, PlayerPrefs.GetString("Player_Id"));
 	}
 
 	// Job 16.

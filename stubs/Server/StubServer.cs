@@ -173,9 +173,13 @@ public class StubServer
 			}
 			break;
 		case "logout":
-			if (Has(q, "facebook"))
+			// The device leaves the account with a new code of its own; the account keeps its code.
+			if (Has(q, "facebook", "device"))
 			{
-				m_accountCodes.Remove(q["facebook"]);
+				do
+					code = Guid.NewGuid().ToString("N").Substring(0, 8).ToUpperInvariant();
+				while (!m_codes.Add(code));
+				m_deviceCodes[q["device"]] = code;
 				return "<player>" + Tag("status", 200) + "</player>";
 			}
 			break;
