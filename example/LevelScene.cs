@@ -192,7 +192,8 @@ public static class LevelScene
 		Button(hud.m_restart, "Button_Restart", 500, 15, 60, 60);
 		Button(hud.m_bonusEnable, "Button_Bonus", 10, 870, 80, 80);
 		Picture(hud.m_pauseBackground, "Pause_Background", 0, 0, 640, 960);
-		hud.m_pauseTitle = R(120, 200, 400, 60);
+		// Scaled by 1.6 about the corner: (120, 200, 400, 60) on screen.
+		hud.m_pauseTitle = R(74, 124, 250, 38);
 		Button(hud.m_pauseContinue, "Button_Continue", 170, 320, 300, 80);
 		Button(hud.m_pauseRestart, "Button_Restart_Level", 170, 420, 300, 80);
 		Button(hud.m_pauseLevel, "Button_Levels", 170, 520, 300, 80);
@@ -225,7 +226,7 @@ public static class LevelScene
 		hud.m_mixItemNb = new Rect[] { R(80, 370, 60, 40), R(80, 370, 60, 40) };
 		hud.m_mixItemIcon = new Rect[] { R(150, 360, 60, 60), R(150, 360, 60, 60) };
 		hud.m_mixItemText = new Rect[] { R(220, 360, 340, 60), R(220, 360, 340, 60) };
-		hud.m_mixdeltay = -90;
+		hud.m_mixdeltay = 90;
 	}
 
 	static void Results()
@@ -245,7 +246,8 @@ public static class LevelScene
 		Picture(r.m_inputCenter, "Input", 250, 110, 330, 50);
 		r.m_inputName = R(250, 110, 330, 50);
 		Picture(r.m_inputArrow, "Input_Arrow", 590, 120, 30, 30);
-		r.m_worldRect = R(260, 40, 360, 60);
+		// Scaled by 1.5 about the corner: (260, 40, 360, 60) on screen.
+		r.m_worldRect = R(173, 26, 240, 40);
 		r.m_levelComplete = R(260, 170, 360, 40);
 		r.m_timeText = R(260, 215, 150, 40);
 		r.m_time = R(420, 215, 200, 40);
@@ -255,8 +257,9 @@ public static class LevelScene
 		r.m_coins = R(420, 305, 200, 40);
 		r.m_scoreText = R(260, 360, 150, 50);
 		r.m_score = R(420, 360, 200, 50);
-		r.m_stamp = R(260, 410, 300, 40);
-		r.m_scoreSubmitted = R(240, 440, 380, 40);
+		// Scaled by 0.7 and 0.8 about the corner: (260, 412, 300, 28) and (240, 442, 380, 32) on screen.
+		r.m_stamp = R(370, 587, 429, 40);
+		r.m_scoreSubmitted = R(299, 551, 475, 40);
 		r.m_scoreSubmittedSpeed = 1;
 		Picture(r.m_table, "Table", 0, 480, 640, 480);
 		r.m_cups = new Rect[] { R(280, 500, 80, 80), R(380, 500, 80, 80), R(480, 500, 80, 80) };

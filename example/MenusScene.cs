@@ -50,9 +50,10 @@ public static class MenusScene
 
 	static void MainScreen(MB_Menu_Main main)
 	{
-		// DrawText scales the subtitle by 0.7 about the corner: on screen the title lands at
-		// (20, 40, 600, 80) and the subtitle at (20, 210, 600, 40).
+		// DrawText scales these about the corner (1.2 and 0.7 for the last two): on screen they land at
+		// (20, 40, 600, 80), (20, 120, 600, 90) and (20, 210, 600, 40).
 		main.m_title = new Rect(20, 40, 600, 80);
+		main.m_titlePym = new Rect(16, 99, 500, 75);
 		main.m_titleSub = new Rect(27, 299, 857, 57);
 		main.m_titleTexture = Pic("Title", 20, 40, 600, 210);
 		main.m_character = new Rect(20, 300, 200, 300);
@@ -78,13 +79,13 @@ public static class MenusScene
 		main.m_bannerCenter = Pic("Banner_Panel", 530, 0, 90, 400);
 		main.m_bannerSpeed = 800f;
 		main.m_bannerXMax = 420f;
-		main.m_raptr = Button("Raptr", 5, 60, 80, 70);
-		main.m_gameCenter = Button("GameCenter", 5, 140, 80, 70);
-		main.m_faceBook = Button("FaceBook", 5, 220, 80, 70);
-		main.m_twitter = Button("Twitter", 5, 300, 80, 70);
-		main.m_raptrNoGameCenter = new Rect(5, 60, 80, 70);
-		main.m_faceBookNoGameCenter = new Rect(5, 160, 80, 70);
-		main.m_twitterNoGameCenter = new Rect(5, 260, 80, 70);
+		main.m_raptr = Button("Raptr", 5, 90, 80, 70);
+		main.m_gameCenter = Button("GameCenter", 5, 165, 80, 70);
+		main.m_faceBook = Button("FaceBook", 5, 240, 80, 70);
+		main.m_twitter = Button("Twitter", 5, 315, 80, 70);
+		main.m_raptrNoGameCenter = new Rect(5, 90, 80, 70);
+		main.m_faceBookNoGameCenter = new Rect(5, 190, 80, 70);
+		main.m_twitterNoGameCenter = new Rect(5, 290, 80, 70);
 
 		// News: the ball with the unread count, and its popup.
 		main.m_popupBall = Button("News", 530, 300, 90, 90);
@@ -322,8 +323,9 @@ public static class MenusScene
 		credits.m_background = Tex("Credits_Background");
 		credits.m_cogs = Pic("Cogs", -130, 700, 260, 260);
 		credits.m_angleSpeed = 30f;
-		// Scaled by 0.6 and 0.45 about the corner: on screen (20, 20, 600, 60) and (20, 150, 600, 30).
+		// Scaled by 0.6, 0.73 and 0.45 about the corner: on screen (20, 20, 600, 60), (20, 80, 600, 70), (20, 150, 600, 30).
 		credits.m_title = new Rect(32, 32, 1000, 100);
+		credits.m_titlePym = new Rect(26, 108, 822, 96);
 		credits.m_titleSub = new Rect(42, 331, 1333, 67);
 		credits.m_titleTexture = Pic("Title", 20, 20, 600, 160);
 
