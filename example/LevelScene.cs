@@ -1,6 +1,6 @@
 // The World_WW_LL scenes: one small level for every world and level, built with the engine stand-in.
 // A climb of four wheels (standard, steam classic, steam spinning, fire) to the finish; in the sixth
-// world's inverted levels the character goes down instead, over two valve wheels and through a gate.
+// world's inverted levels the character goes down instead, over two valve wheels and their two gates.
 // Beside the path: a wall of each type, pipes, one bonus of each type, a portal pair, a treasure and a
 // mixed bonus. Units are pixels: the screen shows 640 x 960 of them around the camera.
 using UnityEngine;
@@ -32,6 +32,8 @@ public static class LevelScene
 			Wheel(data, "SteamValve_02", MB_Wheel.MB_WheelType.MB_WheelTypeSteamClassic, 1, -2 * Gap);
 			Wall(data, "StandardValva_01", MB_Wall.MB_WallType.MB_WallTypeStandard, "Standard", -60, -2 * Gap - 200, 120, 30);
 			Wall(data, "StandardValva_02", MB_Wall.MB_WallType.MB_WallTypeStandard, "Standard", 60, -2 * Gap - 200, 120, 30);
+			Wall(data, "StandardValva_03", MB_Wall.MB_WallType.MB_WallTypeStandard, "Standard", -60, -2 * Gap - 250, 120, 30);
+			Wall(data, "StandardValva_04", MB_Wall.MB_WallType.MB_WallTypeStandard, "Standard", 60, -2 * Gap - 250, 120, 30);
 		}
 		else
 		{

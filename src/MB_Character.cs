@@ -335,7 +335,7 @@ public class MB_Character : MonoBehaviour
 		m_char.renderer.material.SetTexture( "_MainTex", m_sprites[sprite + offset].m_texture );
 		
 		// blink
-		if( !m_blink || ( ( int )( m_blinkTimer / m_blinkPerSec ) & 0x1 ) == 1 ) {
+		if( !m_blink || ( ( int )( m_blinkTimer * m_blinkPerSec ) & 0x1 ) == 1 ) {
 			m_char.renderer.enabled = true;
 		}
 		else {

@@ -126,6 +126,7 @@ public class MB_Fade : MonoBehaviour
       if(m_fadeTimer >= m_fadeTimerMax * 2.0f)
       {
         m_startX = m_X;
+        m_dX = 0;
         m_color = m_colorEnd;
         m_colorStart = m_color;
         m_from = m_to;

@@ -161,7 +161,7 @@ public class MB_Game : MonoBehaviour
 			
 			for (int i=0; i<wheels.Count; i++)
 			{
-				wheels[i].GetComponent<MB_Wheel>().m_beurkIndex = m_berkNb++;
+				wheels[i].GetComponent<MB_Wheel>().m_beurkIndex = ++m_berkNb;
 			}
 		}
 

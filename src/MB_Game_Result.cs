@@ -361,9 +361,9 @@ public class MB_Game_Result : MonoBehaviour
 		GUI.DrawTexture(Utility_Misc.UpdateDimension(m_treasureBackground.m_position), m_treasureBackground.m_texture);
 		GUI.DrawTexture(Utility_Misc.UpdateDimension(m_treasureIcon.m_position), m_treasureIcon.m_texture);
 		Utility_Misc.DrawText(Utility_Misc.UpdateDimension(m_treasureTitle), MB_PersistentData.m_instance.GetText(105), m_styleHud01, false, 0, 0, treasureColor, Color.black, TextAnchor.MiddleCenter, Vector3.one);
-		m_styleHud01.wordWrap = true;
+		m_styleHud03.wordWrap = true;
 		Utility_Misc.DrawText(Utility_Misc.UpdateDimension(m_treasureText01), MB_PersistentData.m_instance.GetText(106), m_styleHud03, false, 0, 0, Color.black, Color.black, TextAnchor.MiddleCenter, Vector3.one);
-		m_styleHud01.wordWrap = false;
+		m_styleHud03.wordWrap = false;
 		Utility_Misc.DrawText(Utility_Misc.UpdateDimension(m_treasureText02), MB_PersistentData.m_instance.GetSpecialLevelUnlocked(m_displayWorld).ToString("d2") + " / " + MB_PersistentData.m_instance.m_worlds[m_displayWorld].m_levels.Length, m_styleHud03, false, 0, 0, Color.black, Color.black, TextAnchor.MiddleRight, Vector3.one);
 		if (MB_PersistentData.m_instance.IsSpecialLevelUnlocked(m_displayWorld))
 		{

@@ -308,7 +308,7 @@ public class MB_LeaderBoard : MonoBehaviour
 		                                     "4" );
 		
 		StartCoroutine( SendDBPlayer( m_urlSendPlayer + "?code=" + code + 
-		                                                "&name=" + name + 
+		                                                "&name=" + Uri.EscapeDataString(name) + 
 		                                                "&score=" + score + 
 		                                                "&cups=" + cups + 
 		             											"&platform=" + platform +

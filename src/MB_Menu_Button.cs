@@ -32,6 +32,7 @@ public class MB_Menu_Button
 		m_timerClickedMax = val.m_timerClickedMax;
 		m_factor = val.m_factor;
 		m_factorClicked = val.m_factorClicked;
+		m_rotationSpeed = val.m_rotationSpeed;
 		
 		m_clicked = val.m_clicked;
 		m_timer = val.m_timer;

@@ -353,9 +353,10 @@ public class MB_Menu_Level : MonoBehaviour
 	// Averaging colours also averages alpha, so alpha is forced back to opaque.
 	m_color.a = 1.0f;
 
-	// While the popup is shown, swipe input is ignored.
-	if(m_popupEnabled == true)
-	  return;
+	// While a popup is shown on any page, swipe input is ignored.
+	foreach(MB_Menu_Level level in Utility_Misc.FindObjectsOfType<MB_Menu_Level>())
+	  if(level.m_popupEnabled == true)
+		return;
 
 	UpdateSlide();
   }

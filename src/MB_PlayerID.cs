@@ -63,9 +63,11 @@ public class MB_PlayerID : MonoBehaviour
 			
 			yield return www;
 			
-			MB_PersistentData.m_instance.m_player.m_id = m_playerId;
-			
-			MB_PersistentData.m_instance.SavePrefs (false);
+			if (www.error == null && ReadXMLStatus (www.text)) {
+				MB_PersistentData.m_instance.m_player.m_id = m_playerId;
+				
+				MB_PersistentData.m_instance.SavePrefs (false);
+			}
 		}
 	}
 	
@@ -191,14 +193,15 @@ public class MB_PlayerID : MonoBehaviour
 		
 		MB_PersistentData.m_instance.GetEtCaetera().LoadingDialogExit ();
 
-		if (m_logout && www.error == null && ReadXMLStatus (www.text)) {
+		bool ok = www.error == null && ReadXMLStatus (www.text);
+		if (m_logout && ok) {
 			MB_PersistentData.m_instance.GetSocialNetwork().LogOut ();
 			PlayerPrefs.DeleteAll ();
 			MB_PersistentData.m_instance.Start ();			
 			MB_PersistentData.m_instance.m_menuState = MB_Menu.MB_MenuState.MB_MenuStateSettings;
 			// home menu
 			MB_PersistentData.m_instance.LoadLevel ("Menus", true);		
-		} else {
+		} else if (!ok) {
 			m_ackAnswer = MB_AckAnswer.MB_AckAnswer_Error2;				
 		}
 		m_logout = false;

@@ -58,15 +58,15 @@ public class PlayerPrefsSynchroniser : MonoBehaviour
 		bool ok = false;
 		string playerIdentifier = PlayerPrefs.GetString(playerIdentifierFieldName);
 		string faceBookId = MB_PersistentData.m_instance.GetFaceBookId();
-		PlayerPrefs.DeleteAll();
-		PlayerPrefs.SetString(playerIdentifierFieldName, playerIdentifier);
-		MB_PersistentData.m_instance.SetFaceBookId(faceBookId);
 		string playerPrefsFileURL = "https://www.gameservices.example/GMS/" + applicationNameSpace + "/playerPrefs/" + playerIdentifier + ".xml";
 		WWW playerPrefsFileWWW = new WWW(playerPrefsFileURL);
 		yield return playerPrefsFileWWW;
 
 		if ((playerPrefsFileWWW.error == null)&&(playerPrefsFileWWW.text != null)&&(playerPrefsFileWWW.text.Length > 0))
 		{
+			PlayerPrefs.DeleteAll();
+			PlayerPrefs.SetString(playerIdentifierFieldName, playerIdentifier);
+			MB_PersistentData.m_instance.SetFaceBookId(faceBookId);
 			String currentKey = null;
 			XmlReader playerPrefsXmlReader = XmlReader.Create(new StringReader(playerPrefsFileWWW.text));
 			XmlWriterSettings ws = new XmlWriterSettings();
@@ -133,6 +133,7 @@ public class PlayerPrefsSynchroniser : MonoBehaviour
             else
             {
                 MB_PersistentData.m_instance.m_ohmygod = true;
+                m_nb = 0;
             }
         }
 

@@ -76,5 +76,12 @@ public class AccountTests : GameTest
 		Press("Play");
 		Assert.True(OnScreen("" + score), Seen());
 		Assert.Equal(score, PlayerPrefs.GetInt("World 0 Level 2 Score"));
+
+		// The server has no save for this player: the phone keeps its own.
+		Clean();
+		PlayerPrefs.SetString("Player_Id", "NOSAVE");
+		PlayerPrefs.SetString("FacebookID", Account);
+		ToMainMenu();
+		Assert.Equal(score, PlayerPrefs.GetInt("World 0 Level 2 Score"));
 	}
 }

@@ -25,7 +25,10 @@ public class LevelTests : GameTest
 
 		Relaunch("World_06_01");
 		Run(1);
-		Ride(30, 180, 180, 180);
+		Ride(5, 180, 180);
+		// On the second valve wheel: each valve ridden has opened its own gate.
+		Assert.True(Obj("StandardValva_01").transform.position.x < -60 && Obj("StandardValva_03").transform.position.x < -60, Seen());
+		Ride(30, 180);
 		Run(2);
 		Assert.True(Application.loadedLevelName == "FirstTime" && Shows("FirstTime_02"), Seen());
 		Press("Button_Start", 3);

@@ -68,6 +68,14 @@ public class MenuTests : GameTest
 		Press("Play");
 		Assert.True(new[] { "Level 1", "Level 2", "Level 3", "Level 4" }.All(OnScreen), Seen());
 		Assert.Equal(2, Engine.Draws.Count(d => d.Texture == "PadLock" && d.Rect.x >= 0 && d.Rect.x < 640));
+		// A level played from its card comes back to the page with the background where it was.
+		float background = Drawn("Menu_Background").Rect.x;
+		Tap(470, 260, 2);
+		Press("Start");
+		Ride(30);
+		Press("Button_Ok");
+		Press("Button_Menu", 2);
+		Assert.Equal(background, Drawn("Menu_Background").Rect.x);
 		Engine.Swipe(500, 500, -300, 0);
 		Run(2);
 		Assert.True(OnScreen("Level 5") && !OnScreen("Level 1"), Seen());
