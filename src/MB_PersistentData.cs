@@ -230,14 +230,14 @@ public class MB_PersistentData : MonoBehaviour
 
 			// important : search for the current world & level from current scene
 			{
-				string[] levelName = Application.loadedLevelName.Split( new char[]{'_'} );
+				string[] levelNameParts = Application.loadedLevelName.Split( new char[]{'_'} );
 				
-				if( levelName.Length == 3)
+				if( levelNameParts.Length == 3)
 				{
-					int.TryParse( levelName [1], out m_world );
+					int.TryParse( levelNameParts [1], out m_world );
 					if(m_world>0)
 						m_world--;
-					int.TryParse( levelName [2], out m_level );
+					int.TryParse( levelNameParts [2], out m_level );
 					if(m_level>0)
 						m_level--;
 				}
@@ -476,21 +476,21 @@ public class MB_PersistentData : MonoBehaviour
 	
 	public int[] WorldGetGlobalScoresWorlds()
 	{
-		int[] newArray = new int[m_worlds.Length];
+		int[] scores = new int[m_worlds.Length];
 		int i;
 		int j;
 		
 		for(i=0;i<m_worlds.Length;++i)
 		{
-			newArray[i] = 0;
+			scores[i] = 0;
 			
 			for(j=0;j<m_worlds[i].m_levels.Length;++j)
 			{
-				newArray[i] += m_worlds[i].m_levels[j].m_score;
+				scores[i] += m_worlds[i].m_levels[j].m_score;
 			}
 		}
 		
-		return newArray;
+		return scores;
 	}
 	
 	public int WorldGetGlobalScore(int world)
@@ -1130,12 +1130,10 @@ public class MB_PersistentData : MonoBehaviour
 	{
 		if(m_playingData.m_win)
 		{
-			bool cup0 = true;
-			
 			if( m_worlds[m_world].m_levels[ m_level ].m_stars < m_playingData.m_stars )
 				m_worlds[m_world].m_levels[ m_level ].m_stars = m_playingData.m_stars;
 
-			bool cup1 = m_playingData.m_time <= m_worlds[m_world].m_levels[ m_level ].m_timeMax;
+			bool cupTime = m_playingData.m_time <= m_worlds[m_world].m_levels[ m_level ].m_timeMax;
 
 			if(m_worlds[m_world].m_levels[ m_level ].m_time == 0.0f || m_worlds[m_world].m_levels[ m_level ].m_time > m_playingData.m_time)
 				m_worlds[m_world].m_levels[ m_level ].m_time = m_playingData.m_time;
@@ -1147,9 +1145,9 @@ public class MB_PersistentData : MonoBehaviour
 			if(m_worlds[m_world].m_levels[ m_level ].m_score < GetPlayingTotalScore())
 				m_worlds[m_world].m_levels[ m_level ].m_score = GetPlayingTotalScore();
 			
-			bool cup2 = IsGetCupLevelCoins(m_world, m_level, m_playingData.m_stars);
+			bool cupCoins = IsGetCupLevelCoins(m_world, m_level, m_playingData.m_stars);
 			
-			if(cup0 && cup1 && cup2)
+			if(cupTime && cupCoins)
 				m_worlds[m_world].m_levels[ m_level ].m_cup = true;
 			
 			if(m_playingData.m_treasureFound)
@@ -1658,7 +1656,7 @@ public class MB_PersistentData : MonoBehaviour
 		
 		case SystemLanguage.Japanese :
 			
-			val = 11;
+			val = MB_Language.MB_JAPANESE;
 			break;
 		
 		default :

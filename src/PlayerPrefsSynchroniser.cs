@@ -14,7 +14,7 @@ public class PlayerPrefsSynchroniser : MonoBehaviour
 	
 	private		WebConnector								webConnectorClass;
 	private		Dictionary<string, string>					playerPrefsDictionary										= new Dictionary<string, string>();
-	private 	int 										m_nb;
+	private 	int 										m_retryCount;
 	
 	// Use this for initialization
 	void Start ()
@@ -34,13 +34,13 @@ public class PlayerPrefsSynchroniser : MonoBehaviour
 
 		if (playerPrefsStream != null)
 		{
-			string xmlString;
-			while((xmlString = playerPrefsStream.ReadLine()) != null)
+			string line;
+			while((line = playerPrefsStream.ReadLine()) != null)
 			{
-				string[] xmlArray = xmlString.Split(':');
-				if(xmlArray.Length == 2)
+				string[] parts = line.Split(':');
+				if(parts.Length == 2)
 				{
-					playerPrefsDictionary[xmlArray[0]] = xmlArray[1];	
+					playerPrefsDictionary[parts[0]] = parts[1];	
 				}
 			}
 		}
@@ -55,7 +55,7 @@ public class PlayerPrefsSynchroniser : MonoBehaviour
 	
 	public IEnumerator getPlayerPrefs()
 	{
-		bool ok = false;
+		bool facebookIdFound = false;
 		string playerIdentifier = PlayerPrefs.GetString(playerIdentifierFieldName);
 		string faceBookId = MB_PersistentData.m_instance.GetFaceBookId();
 		string playerPrefsFileURL = "https://www.gameservices.example/GMS/" + applicationNameSpace + "/playerPrefs/" + playerIdentifier + ".xml";
@@ -69,8 +69,6 @@ public class PlayerPrefsSynchroniser : MonoBehaviour
 			MB_PersistentData.m_instance.SetFaceBookId(faceBookId);
 			String currentKey = null;
 			XmlReader playerPrefsXmlReader = XmlReader.Create(new StringReader(playerPrefsFileWWW.text));
-			XmlWriterSettings ws = new XmlWriterSettings();
-			ws.Indent = true;
 			while (playerPrefsXmlReader.Read())
 			{
 				switch (playerPrefsXmlReader.NodeType)
@@ -98,7 +96,7 @@ public class PlayerPrefsSynchroniser : MonoBehaviour
 							else if(playerPrefsDictionary[currentKey] == "String")
 							{
 								if( currentKey == "FacebookID")
-									ok = true;
+									facebookIdFound = true;
 
 								PlayerPrefs.SetString(currentKey, playerPrefsXmlReader.Value);
 							}
@@ -112,20 +110,20 @@ public class PlayerPrefsSynchroniser : MonoBehaviour
 					break;
 				}
 			}	
-			if(!ok)
+			if(!facebookIdFound)
 			{
 				MB_PersistentData.m_instance.SetFaceBookId(string.Empty);
 			}
 			MB_PersistentData.m_instance.LoadPrefs();
 			MB_PersistentData.m_instance.ChangeLanguage = true;
             MB_PersistentData.m_instance.m_wellDone = true;
-            m_nb = 0;
+            m_retryCount = 0;
         }
         else
         {
-            if (m_nb < 2)
+            if (m_retryCount < 2)
             {
-                m_nb++;
+                m_retryCount++;
                 MB_PersistentData.m_instance.m_wellDone = false;
                 MB_PersistentData.m_instance.m_ohmygod = false;
                 StartCoroutine(getPlayerPrefs());
@@ -133,7 +131,7 @@ public class PlayerPrefsSynchroniser : MonoBehaviour
             else
             {
                 MB_PersistentData.m_instance.m_ohmygod = true;
-                m_nb = 0;
+                m_retryCount = 0;
             }
         }
 
@@ -142,7 +140,7 @@ public class PlayerPrefsSynchroniser : MonoBehaviour
 
 	public IEnumerator sendPlayerPrefs()
 	{
-		WWWForm temp = new WWWForm();
+		WWWForm form = new WWWForm();
 		string MD5 = string.Empty;
 		string salt = "SALT_PLACEHOLDER";
 		int index = 0;
@@ -153,7 +151,7 @@ public class PlayerPrefsSynchroniser : MonoBehaviour
 			if(PlayerPrefs.HasKey(playerPrefKey))
 			{
 				string playerPrefValue =  playerPrefsDictionary[playerPrefKey] == "Int" ? PlayerPrefs.GetInt(playerPrefKey).ToString() : playerPrefsDictionary[playerPrefKey] == "String" ? PlayerPrefs.GetString(playerPrefKey) : playerPrefsDictionary[playerPrefKey] == "Float" ? PlayerPrefs.GetFloat(playerPrefKey).ToString() : string.Empty;
-				temp.AddField(playerPrefKey, playerPrefValue);
+				form.AddField(playerPrefKey, playerPrefValue);
 				
 				if(playerPrefsDictionary[playerPrefKey] == "Int")
 				{
@@ -169,8 +167,8 @@ public class PlayerPrefsSynchroniser : MonoBehaviour
 				}
 			}
 		}
-		temp.AddField("Security", Utility_Misc.Md5Sum(MD5));
-		WWW www = new WWW("https://www.gameservices.example/GMS/" + applicationNameSpace + "/playerprefs.php", temp);
+		form.AddField("Security", Utility_Misc.Md5Sum(MD5));
+		WWW www = new WWW("https://www.gameservices.example/GMS/" + applicationNameSpace + "/playerprefs.php", form);
 		yield return www;
 	}
 }

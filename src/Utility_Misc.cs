@@ -16,15 +16,15 @@ public class Utility_Misc
 	// ==================================================================================================================================
 	public static GameObject[] GetChildren(GameObject obj)
 	{
-		GameObject[]								child					= new GameObject[obj.transform.childCount];
+		GameObject[]								children				= new GameObject[obj.transform.childCount];
 		
 		int count															= obj.transform.childCount;		
 		for(int iLoop=0;iLoop<count;iLoop++)
 		{
-			child[iLoop]												= obj.transform.GetChild(iLoop).gameObject;
+			children[iLoop]											= obj.transform.GetChild(iLoop).gameObject;
 		}
 		
-		return child;
+		return children;
 	}
 	
 	public static GameObject FindChildByName(Transform transform, string name)
@@ -43,20 +43,19 @@ public class Utility_Misc
 	
 	public static List<GameObject> FindChildrenByName(Transform transform, string name)
 	{
-		List<GameObject>							child					= new List<GameObject>();
+		List<GameObject>							children				= new List<GameObject>();
 		
 		int count															= transform.childCount;
 		for(int iLoop=0;iLoop<count;iLoop++)
 		{
-			Transform transformchild										= transform.GetChild(iLoop);
-			if(transformchild.gameObject.name.IndexOf(name) >= 0)
+			Transform childTransform										= transform.GetChild(iLoop);
+			if(childTransform.gameObject.name.IndexOf(name) >= 0)
 			{
-				GameObject subChild = transformchild.gameObject;
-				child.Add(subChild);
+				children.Add(childTransform.gameObject);
 			}
 		}
 		
-		return child;
+		return children;
 	}
 	
 	// ==================================================================================================================================
@@ -91,16 +90,16 @@ public class Utility_Misc
 	
 	public static void InstantiateMaterial(GameObject obj, Material mat, string path, string name, int index, bool fromResources)
 	{
-		string p																= fromResources ? path : GetCharacterStr(name, index);
-		string n																= GetCharacterStr(name, index);
+		string location																= fromResources ? path : GetCharacterStr(name, index);
+		string textureName																= GetCharacterStr(name, index);
 		
 		if(fromResources)
 		{
-			mat.SetTexture("_MainTex", Resources.Load(p + n) as Texture);
+			mat.SetTexture("_MainTex", Resources.Load(location + textureName) as Texture);
 		}
 		else
 		{
-			obj.GetComponent<MonoBehaviour>().StartCoroutine(GetAssetBundleTexture(mat, p, n));
+			obj.GetComponent<MonoBehaviour>().StartCoroutine(GetAssetBundleTexture(mat, location, textureName));
 		}
 	}
 	
@@ -110,9 +109,7 @@ public class Utility_Misc
 	
 	public static string GetCharacterStr(string pre, int index)
 	{
-		string s															= pre + "_" + index.ToString("d2");
-		
-		return s;
+		return pre + "_" + index.ToString("d2");
 	}
 	
 	// ==================================================================================================================================
@@ -233,13 +230,13 @@ public class Utility_Misc
 	public static void DrawText(Rect rect, string str, GUIStyle style, bool shadow, int decalX, int decalY, Color color, Color colorShadow, TextAnchor anchor, Vector3 scale)
 	{
 		Color textColor;
-		TextAnchor adjust;
+		TextAnchor savedAlignment;
 		Rect position;
 		
 		textColor					= style.normal.textColor;
-		adjust						= style.alignment;
+		savedAlignment				= style.alignment;
 		
-		Matrix4x4 temp              = GUI.matrix;
+		Matrix4x4 savedMatrix       = GUI.matrix;
 		
 		rect.x						-= Utility_Misc.m_screenRectWindowCur.x;
 		rect.y						-= Utility_Misc.m_screenRectWindowCur.y;
@@ -266,10 +263,10 @@ public class Utility_Misc
 		style.normal.textColor		= color;
 		GUI.Label					(position, str, style);
 		
-		style.alignment				= adjust;
+		style.alignment				= savedAlignment;
 		style.normal.textColor		= textColor;
 		
-		GUI.matrix 					= temp;
+		GUI.matrix 					= savedMatrix;
 	}
 	
 	public static void DrawTextRotation(Rect position, Rect decal, float angle, string text, GUIStyle style)
@@ -329,11 +326,11 @@ public class Utility_Misc
 		return (int)val;
 	}
 	
-	public static string FormatString(string str, int format)
+	public static string FormatString(string str, int width)
 	{
 		string strReturn = string.Empty;
 		
-		for(int iLoop = 0; iLoop < format - str.Length; iLoop ++)
+		for(int iLoop = 0; iLoop < width - str.Length; iLoop ++)
 		{
 			strReturn += "0";
 		}

@@ -14,11 +14,11 @@ public class XMLParser
         this.xmlString = newXmlString;
     }
 
-    private int IndexOf(char _c, int _i)
+    private int IndexOf(char c, int startIndex)
     {
-        for (int i = _i; i < this.xmlString.Length; i++)
+        for (int i = startIndex; i < this.xmlString.Length; i++)
         {
-            if (this.xmlString[i] == _c)
+            if (this.xmlString[i] == c)
             {
                 return i;
             }
@@ -37,18 +37,18 @@ public class XMLParser
             return false;
         }
         this.idx++;
-        int num = this.IndexOf('>', this.idx);
-        int num2 = this.IndexOf(' ', this.idx);
-        if ((num2 == -1) || (num < num2))
+        int tagEnd = this.IndexOf('>', this.idx);
+        int nameEnd = this.IndexOf(' ', this.idx);
+        if ((nameEnd == -1) || (tagEnd < nameEnd))
         {
-            num2 = num;
+            nameEnd = tagEnd;
         }
-        if (num == -1)
+        if (tagEnd == -1)
         {
             return false;
         }
-        this.tagName = this.xmlString.Substring(this.idx, num2 - this.idx);
-        this.idx = num;
+        this.tagName = this.xmlString.Substring(this.idx, nameEnd - this.idx);
+        this.idx = tagEnd;
         if (this.tagName.StartsWith("/"))
         {
             this.isOpeningTag = false;
@@ -60,12 +60,12 @@ public class XMLParser
         }
         if (this.isOpeningTag)
         {
-            int num3 = this.xmlString.IndexOf("<", this.idx);
-            if (num3 == -1)
+            int nextTagStart = this.xmlString.IndexOf("<", this.idx);
+            if (nextTagStart == -1)
             {
                 return false;
             }
-            this.content = this.xmlString.Substring(this.idx + 1, (num3 - this.idx) - 1);
+            this.content = this.xmlString.Substring(this.idx + 1, (nextTagStart - this.idx) - 1);
             this.content = this.content.Trim();
         }
         return true;
@@ -73,11 +73,11 @@ public class XMLParser
 
     public bool Read(string endingTag)
     {
-        bool flag = this.Read();
+        bool result = this.Read();
         if ((this.tagName.ToUpper() == endingTag.ToUpper()) && !this.isOpeningTag)
         {
-            flag = false;
+            result = false;
         }
-        return flag;
+        return result;
     }
 }
