@@ -213,10 +213,10 @@ public class MB_Character : MonoBehaviour
 	// set texture depending of the status
 	public void SetTexture()
 	{
-		bool background									= MB_PersistentData.m_instance.m_worlds[MB_PersistentData.m_instance.m_world].m_levels[MB_PersistentData.m_instance.m_level].m_levelInverted;
+		bool levelInverted								= MB_PersistentData.m_instance.m_worlds[MB_PersistentData.m_instance.m_world].m_levels[MB_PersistentData.m_instance.m_level].m_levelInverted;
 		int sprite										= 0;
 		int angle										= 0;
-		int angleq										= 20;
+		int tiltAngle									= 20;
 		
 		// compute sprite
 		if( m_wall != null ) {
@@ -225,32 +225,32 @@ public class MB_Character : MonoBehaviour
 				if( Mathf.Abs( m_wallForceSliding.x ) > 0.1f ) {
 					if( m_wallForceSliding.x < 0.0f ) {
 						sprite									= 4;
-						angle									= angleq;
+						angle									= tiltAngle;
 					}
 					else {
 						sprite									= 5;
-						angle									= -angleq;
+						angle									= -tiltAngle;
 					}
 				}
 				else {
 					if( m_wallForceCollision.x < 0.0f ) {
 						sprite									= 4;
-						angle									= angleq;
+						angle									= tiltAngle;
 					}
 					else {
 						sprite									= 5;
-						angle									= -angleq;
+						angle									= -tiltAngle;
 					}
 				}
 				break;
 			case MB_Wall.MB_WallType.MB_WallTypeStuck:
 				if( m_wallForceCollision.x < 0.0f ) {
 					sprite									= 1;
-					angle									= -angleq;
+					angle									= -tiltAngle;
 				}
 				else {
 					sprite									= 2;
-					angle									= angleq;
+					angle									= tiltAngle;
 				}
 				break;
 			default:
@@ -300,18 +300,18 @@ public class MB_Character : MonoBehaviour
 		
 		// Sprite table is laid out in blocks of nine: offset 0 is plain, 9 is with the water mask,
 		// 18 is the inverted-level set, so m_sprites needs at least 27 entries.
-		int offset = ( background ? 2 : ( m_waterMask ? 1 : 0 ) ) * 9;
+		int offset = ( levelInverted ? 2 : ( m_waterMask ? 1 : 0 ) ) * 9;
 		if( sprite == 0 ) {
 			// Sprite 0 is scaled from its texture size against a 252x131 reference; a 252-wide
 			// texture gives scalex 200, a 504-wide one gives 400.
 			float scalex									= 200 * m_sprites[offset].m_texture.width / 252;
 			float scaley									= 200 * m_sprites[offset].m_texture.height / 131;
-			float post										= 1f;
-			if( MB_PersistentData.m_instance.GetCharacter() == 1 && !background ) {
-				post										= 0.8f;
+			float scaleFactor								= 1f;
+			if( MB_PersistentData.m_instance.GetCharacter() == 1 && !levelInverted ) {
+				scaleFactor								= 0.8f;
 			}
 			
-			m_char.transform.localScale						= new Vector3( scalex * post, scaley * post, 1.0f );
+			m_char.transform.localScale						= new Vector3( scalex * scaleFactor, scaley * scaleFactor, 1.0f );
 			
 			// On the inverted-level set the wheel gap is reduced to 7, which persists for later
 			// calls to GetRadiusAdd because the field is never restored here.
@@ -320,12 +320,12 @@ public class MB_Character : MonoBehaviour
 			}
 		}
 		else {
-			float post										= 1f;
-			if( MB_PersistentData.m_instance.GetCharacter() == 1 && !background ) {
-				post										= 1f;
+			float scaleFactor								= 1f;
+			if( MB_PersistentData.m_instance.GetCharacter() == 1 && !levelInverted ) {
+				scaleFactor								= 1f;
 			}
 
-			m_char.transform.localScale						= new Vector3( 320 * post, 320 * post, 1.0f );
+			m_char.transform.localScale						= new Vector3( 320 * scaleFactor, 320 * scaleFactor, 1.0f );
 		}
 		
 		// load texture
@@ -459,7 +459,7 @@ public class MB_Character : MonoBehaviour
 	}
 	
 	// gets the force for the collision only (wall)
-	public Vector3 GetJumpForce( Vector3 force, Vector3 norm, bool always_up )
+	public Vector3 GetJumpForce( Vector3 force, Vector3 norm, bool alwaysUp )
 	{
 		// compute direction
 		if (Mathf.Abs(norm.x) < 0.2f) {
@@ -475,10 +475,10 @@ public class MB_Character : MonoBehaviour
 		}
 		else if (Mathf.Abs(norm.y) < 0.2f) {
 			// side
-			if( m_body.velocity.y < 0f && !always_up ) {
+			if( m_body.velocity.y < 0f && !alwaysUp ) {
 				force.y								= 0.0f;
 				// Hitting a side while descending keeps 40 percent of the horizontal push and no
-				// vertical one, unless always_up forces a full jump.
+				// vertical one, unless alwaysUp forces a full jump.
 				force								*= 0.4f;
 			}
 			else {
@@ -547,7 +547,7 @@ public class MB_Character : MonoBehaviour
 	// init jump states
 	public void InitiateStateJump()
 	{
-		int bonusjump=IsBonusActive(MB_Bonus.MB_BonusType.MB_BonusTypeJump);
+		int bonusJump=IsBonusActive(MB_Bonus.MB_BonusType.MB_BonusTypeJump);
 		
 		// jump
 		m_jumpDirection									= transform.position - m_wheel.GetMain().transform.position;
@@ -557,10 +557,10 @@ public class MB_Character : MonoBehaviour
 		transform.up									= Vector3.up;
 		m_body.velocity = m_body.angularVelocity				= Vector3.zero;
 		// The jump bonus multiplies the impulse by its m_jumpFactor; without it the factor is 1.
-		m_body.AddForce( m_jumpDirection * m_jumpSpeed * ( bonusjump >= 0 ? m_bonuses[bonusjump].m_jumpFactor : 1f ) * MB_PersistentData.m_instance.m_physicsFactor, ForceMode.Impulse );
+		m_body.AddForce( m_jumpDirection * m_jumpSpeed * ( bonusJump >= 0 ? m_bonuses[bonusJump].m_jumpFactor : 1f ) * MB_PersistentData.m_instance.m_physicsFactor, ForceMode.Impulse );
 		SetState( MB_CharacterState.MB_CharacterStateJump );
 		
-		if( bonusjump >= 0 ) {
+		if( bonusJump >= 0 ) {
 			MB_PersistentData.m_instance.m_player.m_usedBonusSpeed++;
 		}
 	}
@@ -676,7 +676,7 @@ public class MB_Character : MonoBehaviour
 	public bool UpdateBonusDisplay( MB_Bonus.MB_BonusType type )
 	{
 		int index										= IsBonusActive( type );
-		if( IsBonusActive( type ) >= 0 ) {
+		if( index >= 0 ) {
 			m_shields[0].renderer.enabled				= true;
 			m_shields[0].renderer.material.SetTexture( "_MainTex", m_bonuses[index].m_anim01 );
 			m_shields[1].renderer.enabled				= true;
@@ -702,17 +702,17 @@ public class MB_Character : MonoBehaviour
 	}
 	public void UpdateBonuses()
 	{
-		bool pub_active1								= IsBonusActive( MB_Bonus.MB_BonusType.MB_BonusTypePub ) >= 0;
+		bool pubActiveBefore							= IsBonusActive( MB_Bonus.MB_BonusType.MB_BonusTypePub ) >= 0;
 		// Iterates backwards so removing an expired bonus does not skip the next one.
 		for( int a = m_bonuses.Count - 1; a >= 0; --a ) {
 			if( m_bonuses[a].UpdateMe() == true ) {
 				m_bonuses.Remove( m_bonuses[a] );
 			}
 		}
-		bool pub_active2								= IsBonusActive( MB_Bonus.MB_BonusType.MB_BonusTypePub ) >= 0;
+		bool pubActiveAfter							= IsBonusActive( MB_Bonus.MB_BonusType.MB_BonusTypePub ) >= 0;
 		
 		// ad sttuf
-		if( pub_active1 && !pub_active2 )
+		if( pubActiveBefore && !pubActiveAfter )
 		{
 			MB_PersistentData.m_instance.GetTapJoy().DisplayAd();
 		}
@@ -728,10 +728,10 @@ public class MB_Character : MonoBehaviour
 	public bool ButtonDown( bool limit )
 	{
 		// get a box to avoid stuff
-		float off_down									= m_game.GetHud().m_backgroundUpLeft.m_position.height;
+		float topBarHeight								= m_game.GetHud().m_backgroundUpLeft.m_position.height;
 		
 		// get a box to avoid stuff
-		Rect rect										= Utility_Misc.UpdateDimension( new Rect( 0.0f, off_down, Utility_Misc.m_screenRect.width, Utility_Misc.m_screenRect.height ) );
+		Rect rect										= Utility_Misc.UpdateDimension( new Rect( 0.0f, topBarHeight, Utility_Misc.m_screenRect.width, Utility_Misc.m_screenRect.height ) );
 		// Requires a touch below the top HUD bar; touch y is flipped to screen coordinates from
 		// the top.
 		if( Input.GetMouseButtonDown( 0 ) && Input.touchCount > 0 && rect.Contains( new Vector2( Input.touches[0].position.x, Screen.height - Input.touches[0].position.y ) ) )
@@ -855,7 +855,7 @@ public class MB_Character : MonoBehaviour
 					// time; later crossings of m_waterTimerMax do not consume another, so at most
 					// one mask is used per dive.
 					if( m_waterTimer - Time.deltaTime < MB_PersistentData.m_instance.m_timeFreeMask ) {
-						MB_PersistentData.MB_ShopItem item = MB_PersistentData.m_instance.GetShopItem( 3, MB_PersistentData.MB_ShopItemType.MB_TypeBonus );
+						MB_PersistentData.MB_ShopItem item = MB_PersistentData.m_instance.GetShopItem( ( int )MB_Bonus.MB_BonusType.MB_BonusTypeMask, MB_PersistentData.MB_ShopItemType.MB_TypeBonus );
 						if( item.m_owned > 0 ) {
 							m_waterMask				= true;
 							item.m_owned			-= 1;
@@ -912,7 +912,7 @@ public class MB_Character : MonoBehaviour
 			// camera control
 			Transform t										= Camera.mainCamera.transform;
 			// The camera follows only vertically; its x and z stay unchanged.
-			t.position										= t.position + new Vector3( 0, transform.position.y - Camera.mainCamera.transform.position.y, 0 );
+			t.position										= t.position + new Vector3( 0, transform.position.y - t.position.y, 0 );
 			
 			// blink control
 			if( m_blink ) {
@@ -954,9 +954,9 @@ public class MB_Character : MonoBehaviour
 				if( portal != null ) {
 					// Both portals are marked so arriving at the linked one does not teleport the
 					// character back; z is kept.
-					if( !portal.GetGoesTroughPortal() && portal.m_connectedPortal != null ) {
-						portal.SetGoesTroughPortal( true );
-						portal.m_connectedPortal.GetComponent<MB_Portal>().SetGoesTroughPortal( true );
+					if( !portal.GetGoesThroughPortal() && portal.m_connectedPortal != null ) {
+						portal.SetGoesThroughPortal( true );
+						portal.m_connectedPortal.SetGoesThroughPortal( true );
 						Vector3 pos						= transform.position;
 						pos.x							= portal.m_connectedPortal.transform.position.x;
 						pos.y							= portal.m_connectedPortal.transform.position.y;
@@ -1010,8 +1010,8 @@ public class MB_Character : MonoBehaviour
 									// be taken again.
 									if( bonus != null && bonus.gameObject.renderer.enabled == true ) {
 										// stock
-										bool ton=IsBonusActive(MB_Bonus.MB_BonusType.MB_BonusTypePub)<0 && bonus.m_type==MB_Bonus.MB_BonusType.MB_BonusTypePub;
-										if( ton )
+										bool pubPickedUp=IsBonusActive(MB_Bonus.MB_BonusType.MB_BonusTypePub)<0 && bonus.m_type==MB_Bonus.MB_BonusType.MB_BonusTypePub;
+										if( pubPickedUp )
 										{
 											MB_PersistentData.m_instance.GetTapJoy().CloseAd();
 										}

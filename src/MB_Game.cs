@@ -18,7 +18,7 @@ public class MB_Game : MonoBehaviour
 	private MB_Water		m_water;				// Water
 
 	private MB_Game_Result	m_results;				// Result page
-	private Vector3			m_myPosition;			// Start Position
+	private Vector3			m_originPosition;		// Progression origin
 	private Vector3			m_startPosition;		// Start Position
 	private Vector3			m_endPosition;			// End Position
 
@@ -71,7 +71,7 @@ public class MB_Game : MonoBehaviour
 		m_city = Utility_Misc.FindChildByName(GameObject.Find("Backgrounds").transform, "City");
 		for (int i = 0; i < m_city.renderer.materials.Length; i++)
 		{
-			m_city.renderer.materials[i].SetTexture("_MainTex", (Texture)Resources.Load("Bitmaps/Countries/City_01_" + (i + 1).ToString("d2")) as Texture2D);
+			m_city.renderer.materials[i].SetTexture("_MainTex", Resources.Load("Bitmaps/Countries/City_01_" + (i + 1).ToString("d2")) as Texture2D);
 			// The scale uses integer division, so a 1024-pixel-high texture gives a vertical scale
 			// of 1 (1920 / 1024 = 1). Only the first material is stretched this way; the others
 			// keep a scale of one.
@@ -101,18 +101,18 @@ public class MB_Game : MonoBehaviour
 		// Find start position
 		m_startPosition 						= GameObject.Find("Start").transform.position;
 
-		// My position
-		m_myPosition							= m_water.transform.position;
+		// Progression origin
+		m_originPosition						= m_water.transform.position;
 		// The progression origin sits 100 units above the water, not at the "Start" object.
 		// Progression and the maximum distance are both measured from this point.
-		m_myPosition.y += 100;
+		m_originPosition.y += 100;
 
 		// Find Finish Position
 		m_finish = GameObject.Find("Finish");
 		m_endPosition = m_finish.transform.position;
 		// This is the distance left to cover. For example, with water at y=0 and the finish at
 		// y=5100, the distance is 5100 - 100 = 5000.
-		MB_PersistentData.m_instance.m_playingData.m_distanceMax = m_endPosition.y - m_myPosition.y;
+		MB_PersistentData.m_instance.m_playingData.m_distanceMax = m_endPosition.y - m_originPosition.y;
 
 		// Set Result Page Status
 		m_results.gameObject.active = false;
@@ -121,7 +121,7 @@ public class MB_Game : MonoBehaviour
 		Input.ResetInputAxes();
 
 		// Ajust the camera orthograpgic size to the resoltuion
-		Camera.mainCamera.orthographicSize = (640.0f / (float)Screen.width) * (Screen.height / 2);
+		Camera.mainCamera.orthographicSize = (640.0f / Screen.width) * (Screen.height / 2);
 
         MB_PersistentData.m_instance.PlaySound("World_" + (MB_PersistentData.m_instance.m_world + 1).ToString("d2"), false, false);
 
@@ -277,11 +277,11 @@ public class MB_Game : MonoBehaviour
 	{
 		// The result is clamped to 0..1. For example, with the origin at 100 and the finish at
 		// 1100, y=600 gives 0.5. Passing inv=true gives the remaining fraction instead.
-		float dis = Mathf.Clamp((y - m_myPosition.y) / (m_endPosition.y - m_myPosition.y), 0f, 1f);
+		float progression = Mathf.Clamp((y - m_originPosition.y) / (m_endPosition.y - m_originPosition.y), 0f, 1f);
 
-		if (inv == true) dis = 1-dis;
+		if (inv == true) progression = 1-progression;
 
-		return dis;
+		return progression;
 	}
 
 	// GetCharacter
@@ -305,7 +305,7 @@ public class MB_Game : MonoBehaviour
 
 
 	// Set the result page
-	public void SetFinishLineAdds()
+	public void SetFinishLineAds()
 	{
 		// The results page holds the banner state, so nothing can be shown without it.
 		if (m_results == null) return;
@@ -360,7 +360,7 @@ public class MB_Game : MonoBehaviour
 		// Show finish adds
 		if (MB_PersistentData.m_instance.m_worlds[MB_PersistentData.m_instance.m_world].m_levels[MB_PersistentData.m_instance.m_level].m_levelInverted == false)
 		{
-			SetFinishLineAdds();
+			SetFinishLineAds();
 		}
 
 		// Game Update logic
@@ -397,11 +397,11 @@ public class MB_Game : MonoBehaviour
 				// GameStateStart
 				case MB_GameState.MB_GameStateStart:
 					
-					float time = 0;
-					// With time at 0, m_stateTime is never below -1. "GO" is set and then cleared
+					float startDelay = 0;
+					// With startDelay at 0, m_stateTime is never below -1. "GO" is set and then cleared
 					// in the same frame, and play starts on the first update of this state.
-					if (m_stateTime < time - 1) m_hud.SetMessage ("STAGE"); else m_hud.SetMessage ("GO");
-					if (m_stateTime >= time)
+					if (m_stateTime < startDelay - 1) m_hud.SetMessage ("STAGE"); else m_hud.SetMessage ("GO");
+					if (m_stateTime >= startDelay)
 					{
 						m_hud.SetMessage (string.Empty);
 						
@@ -415,7 +415,7 @@ public class MB_Game : MonoBehaviour
 						// The alpha stays at 1 until the timer reaches m_flashTimerMax, then falls
 						// to 0 at twice that. For example, with a max of 0.5, a timer of 0.75
 						// gives an alpha of 0.5.
-						m_flashAlpha = Mathf.Clamp01(1 - (1 * (m_flashTimer - m_flashTimerMax) / m_flashTimerMax));
+						m_flashAlpha = Mathf.Clamp01(1 - ((m_flashTimer - m_flashTimerMax) / m_flashTimerMax));
 					}
 					
 					break;
@@ -464,12 +464,12 @@ public class MB_Game : MonoBehaviour
 					}
 
 					// Time and progression
-					float pr = GetProgression(m_character.transform.position.y, false);
+					float progression = GetProgression(m_character.transform.position.y, false);
 					// The recorded progression only ever increases, so moving back down never
 					// lowers it.
-					if (MB_PersistentData.m_instance.m_playingData.m_progression < pr)
+					if (MB_PersistentData.m_instance.m_playingData.m_progression < progression)
 					{
-						MB_PersistentData.m_instance.m_playingData.m_progression = pr;
+						MB_PersistentData.m_instance.m_playingData.m_progression = progression;
 					}
 
 

@@ -26,8 +26,8 @@ public class MB_Portal : MonoBehaviour
 	public bool m_enable = true;
 	public List<MB_Portal> m_activate = new List<MB_Portal>(); // activate these portals after use
 	
-	private bool m_goesTroughPortal;
-	private float m_goesTroughTimer;
+	private bool m_goesThroughPortal;
+	private float m_goesThroughTimer;
 	
 	private float m_angle;
 	private float m_delta;
@@ -76,23 +76,23 @@ public class MB_Portal : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Sets the goes troughing the portal.
+	/// Sets the goes through the portal.
 	/// </summary>
-	public void SetGoesTroughPortal(bool boolean)
+	public void SetGoesThroughPortal(bool goesThrough)
 	{
-		m_goesTroughPortal = boolean;
+		m_goesThroughPortal = goesThrough;
 		// Each change of state restarts the delay timer.
-		m_goesTroughTimer = 0.0f;
+		m_goesThroughTimer = 0.0f;
 		
 	}
 	
 	/// <summary>
-	/// Gets the goes troughing the portal.
+	/// Gets the goes through the portal.
 	/// </summary>
-	public bool GetGoesTroughPortal()
+	public bool GetGoesThroughPortal()
 	{
 		// A disabled portal reports itself as busy, so it can never be entered.
-		return(m_goesTroughPortal || !m_enable);
+		return(m_goesThroughPortal || !m_enable);
 	}
 	
 	/// <summary>
@@ -122,14 +122,14 @@ public class MB_Portal : MonoBehaviour
 			renderer.enabled = true;
 			
 			// delay until next goesthrough
-			if(m_goesTroughPortal == true)
+			if(m_goesThroughPortal == true)
 			{
-				m_goesTroughTimer += Time.deltaTime;
+				m_goesThroughTimer += Time.deltaTime;
 				// After a use the portal stays busy for a quarter second before ManagePortal runs,
 				// so one use triggers it only once.
-				if(m_goesTroughTimer >= 0.25f)
+				if(m_goesThroughTimer >= 0.25f)
 				{
-					SetGoesTroughPortal(false);
+					SetGoesThroughPortal(false);
 					ManagePortal();
 				}
 			}

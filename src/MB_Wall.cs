@@ -64,24 +64,24 @@ public class MB_Wall : MonoBehaviour
 		List<GameObject> children;
 		int i, j;
 		
-		float yZs = 1;
-		float xZs = 1;
-		bool texture = true;
+		float ratioY = 1;
+		float ratioX = 1;
+		bool fromResources = true;
 				
 		// The material must be set up first, because every scale below is read from its main
 		// texture.
-		Utility_Misc.InstantiateMaterial(gameObject, renderer.material, "Bitmaps/Walls/", m_name, 1, texture);
+		Utility_Misc.InstantiateMaterial(gameObject, renderer.material, "Bitmaps/Walls/", m_name, 1, fromResources);
 		
 		// create texture and apply to the surface
 		if(m_repeatX == false && m_repeatY == true)
 		{
-			xZs = transform.localScale.x / renderer.material.GetTexture("_MainTex").width;
+			ratioX = transform.localScale.x / renderer.material.GetTexture("_MainTex").width;
 		}
 		if(m_repeatY == false && m_repeatX == true)
 		{
-			yZs = transform.localScale.y / renderer.material.GetTexture("_MainTex").height;
+			ratioY = transform.localScale.y / renderer.material.GetTexture("_MainTex").height;
 		}
-		renderer.material.SetTextureScale("_MainTex", new Vector2(m_repeatX ? transform.localScale.x / renderer.material.GetTexture("_MainTex").width / yZs : 1, m_repeatY ? transform.localScale.y / renderer.material.GetTexture("_MainTex").height / xZs : 1));
+		renderer.material.SetTextureScale("_MainTex", new Vector2(m_repeatX ? transform.localScale.x / renderer.material.GetTexture("_MainTex").width / ratioY : 1, m_repeatY ? transform.localScale.y / renderer.material.GetTexture("_MainTex").height / ratioX : 1));
 		
 		// create sub walls
 		children = Utility_Misc.FindChildrenByName(transform, "Side_");
@@ -92,7 +92,7 @@ public class MB_Wall : MonoBehaviour
 			float surfaceCoeffY = renderer.material.mainTexture.height / (3.0f * transform.localScale.y);
 			if(children[i].name.IndexOf("Left") >= 0)
 			{
-				Utility_Misc.InstantiateMaterial(children[i], children[i].renderer.material, "Bitmaps/Walls/", m_name + "_Right", 1, texture);
+				Utility_Misc.InstantiateMaterial(children[i], children[i].renderer.material, "Bitmaps/Walls/", m_name + "_Right", 1, fromResources);
 				// The piece's centre sits just outside the wall's unit edge, at 0.5 plus half its
 				// own width.
 				children[i].transform.localPosition = new Vector3(-0.5f - 0.5f * surfaceCoeffX, 0, 0);
@@ -101,7 +101,7 @@ public class MB_Wall : MonoBehaviour
 			}
 			else if(children[i].name.IndexOf("Right") >= 0)
 			{
-				Utility_Misc.InstantiateMaterial(children[i], children[i].renderer.material, "Bitmaps/Walls/", m_name + "_Right", 1, texture);
+				Utility_Misc.InstantiateMaterial(children[i], children[i].renderer.material, "Bitmaps/Walls/", m_name + "_Right", 1, fromResources);
 				children[i].transform.localPosition = new Vector3(0.5f + 0.5f * surfaceCoeffX - 0.05f, 0, 0);
 				children[i].transform.localScale = new Vector3(surfaceCoeffX, 1, 1);
 				// A negative u scale mirrors the shared _Right texture for this side; Down is
@@ -110,14 +110,14 @@ public class MB_Wall : MonoBehaviour
 			}
 			else if(children[i].name.IndexOf("Up") >= 0)
 			{
-				Utility_Misc.InstantiateMaterial(children[i], children[i].renderer.material, "Bitmaps/Walls/", m_name + "_Up", 1, texture);
+				Utility_Misc.InstantiateMaterial(children[i], children[i].renderer.material, "Bitmaps/Walls/", m_name + "_Up", 1, fromResources);
 				children[i].transform.localPosition = new Vector3(0, 0.5f + 0.5f * surfaceCoeffY, 0);
 				children[i].transform.localScale = new Vector3(1, surfaceCoeffY, 1);
 				children[i].renderer.material.SetTextureScale("_MainTex", new Vector2(renderer.material.GetTextureScale("_MainTex").x, 1));
 			}
 			else if(children[i].name.IndexOf("Down") >= 0)
 			{
-				Utility_Misc.InstantiateMaterial(children[i], children[i].renderer.material, "Bitmaps/Walls/", m_name + "_Up", 1, texture);
+				Utility_Misc.InstantiateMaterial(children[i], children[i].renderer.material, "Bitmaps/Walls/", m_name + "_Up", 1, fromResources);
 				children[i].transform.localPosition = new Vector3(0, -0.5f - 0.5f * surfaceCoeffY, 0);
 				children[i].transform.localScale = new Vector3(1, surfaceCoeffY, 1);
 				children[i].renderer.material.SetTextureScale("_MainTex", new Vector2(renderer.material.GetTextureScale("_MainTex").x, -1));
