@@ -34,25 +34,25 @@ public class MB_FirstTime : MonoBehaviour
 
   public void Start()
   {
-    int start = 0;
+    int picture = 0;
     
     AudioSource src = GetComponent<AudioSource>();
     
     // Picture 0 is for world 0 level 0. Before the tour has been finished it is 1 or 3 depending
     // on the character, and 2 afterwards.
     if(MB_PersistentData.m_instance.m_world == 0 && MB_PersistentData.m_instance.m_level == 0)
-      start = 0;
+      picture = 0;
     else if(!MB_PersistentData.m_instance.m_firstTimeEnd)
     {
       if(MB_PersistentData.m_instance.GetCharacter() == 0)
-        start = 1;
+        picture = 1;
       else
-        start = 3;
+        picture = 3;
     }
     else
-      start = 2;
+      picture = 2;
 
-    m_background.m_texture = Resources.Load("Bitmaps/Countries/FirstTime_0" + start) as Texture2D;
+    m_background.m_texture = Resources.Load("Bitmaps/Countries/FirstTime_0" + picture) as Texture2D;
     
     // The size font must be set before ResetLanguage, which reloads a font by the current font's
     // name.
@@ -131,9 +131,9 @@ public class MB_FirstTime : MonoBehaviour
 			  case MB_PointState.MB_PointState_Go:
 			    // Progress runs from 0 to 1 and is capped at 1. For example, m_timeGo 2 at 0.5 s
 			    // gives 0.25 of the way.
-			    float time = Mathf.Min(m_stateTime, m_points[m_index].m_timeGo) / m_points[m_index].m_timeGo;
-          m_position = m_points[m_index].m_position + (m_points[m_index+1].m_position - m_points[m_index].m_position) * time;
-			    m_zoom = m_points[m_index].m_zoom + (m_points[m_index+1].m_zoom - m_points[m_index].m_zoom) * time;
+			    float progress = Mathf.Min(m_stateTime, m_points[m_index].m_timeGo) / m_points[m_index].m_timeGo;
+          m_position = m_points[m_index].m_position + (m_points[m_index+1].m_position - m_points[m_index].m_position) * progress;
+			    m_zoom = m_points[m_index].m_zoom + (m_points[m_index+1].m_zoom - m_points[m_index].m_zoom) * progress;
           if(m_stateTime >= m_points[m_index].m_timeGo)
           {
             m_index++;

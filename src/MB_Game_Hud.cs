@@ -97,7 +97,7 @@ public class MB_Game_Hud : MonoBehaviour
     /// </summary>
     private float m_pauseOffsetY = -Utility_Misc.m_screenRect.height;
     private bool m_active = true;
-    private bool m_bonuswindow = false;
+    private bool m_bonusWindow = false;
     public bool m_bonusMixed = false;
 
     public void Start()
@@ -117,7 +117,7 @@ public class MB_Game_Hud : MonoBehaviour
         // are never applied in this class.
         if (Utility_Misc.SmallScreen() == Utility_Misc.MB_ScreenSize.MB_Small)
         {
-            if (MB_PersistentData.m_instance.m_player.m_language == (int)MB_PersistentData.MB_Language.MB_JAPANESE)
+            if (MB_PersistentData.m_instance.m_player.m_language == MB_PersistentData.MB_Language.MB_JAPANESE)
             {
                 m_fonts01_Small = Resources.Load("Fonts/Languages/_Ja/Font01_Small") as Font;
                 m_fonts02_Small = Resources.Load("Fonts/Languages/_Ja/Font05_Small") as Font;
@@ -191,7 +191,7 @@ public class MB_Game_Hud : MonoBehaviour
     {
         // The pause panel slides in only for the plain pause; the shop and bundle windows also
         // pause the game but must keep the panel retracted.
-        if (m_game.GetPause() && !m_bonuswindow && !m_bonusMixed)
+        if (m_game.GetPause() && !m_bonusWindow && !m_bonusMixed)
         {
             // The offset rises toward 0 at m_pauseSpeed pixels per second and is clamped there, so
             // the panel stops fully on screen.
@@ -222,9 +222,9 @@ public class MB_Game_Hud : MonoBehaviour
         TimeSpan time = new TimeSpan(0, 0, 0, 0, (int)(MB_PersistentData.m_instance.m_playingData.m_time * 1000.0f));
         string szTime = String.Format("{0:D2}:{1:D2}", time.Minutes, time.Seconds);
 
-        // Negating the offset makes pausOff push the pause elements upward by the remaining slide
+        // Negating the offset makes pauseOffset push the pause elements upward by the remaining slide
         // distance.
-        Rect pausOff = new Rect(0, -m_pauseOffsetY, 0, 0);
+        Rect pauseOffset = new Rect(0, -m_pauseOffsetY, 0, 0);
 
         // An inverted level flips the progression direction and uses the alternate finish marker
         // position.
@@ -315,15 +315,15 @@ public class MB_Game_Hud : MonoBehaviour
 
         // Drawn while any part of the panel is still on screen, so the slide-out stays visible
         // until the panel is fully hidden.
-        if (m_pauseOffsetY > -Utility_Misc.m_screenRect.height && !m_bonuswindow && !m_bonusMixed)
+        if (m_pauseOffsetY > -Utility_Misc.m_screenRect.height && !m_bonusWindow && !m_bonusMixed)
         {
             // Pause and restart are drawn as plain textures here, so they cannot be clicked while
             // the pause panel is visible.
-            GUI.DrawTexture(Utility_Misc.UpdateDimension(m_pause.m_position, pausOff), m_pause.m_style.normal.background);
-            GUI.DrawTexture(Utility_Misc.UpdateDimension(m_restart.m_position, pausOff), m_restart.m_style.normal.background);
+            GUI.DrawTexture(Utility_Misc.UpdateDimension(m_pause.m_position, pauseOffset), m_pause.m_style.normal.background);
+            GUI.DrawTexture(Utility_Misc.UpdateDimension(m_restart.m_position, pauseOffset), m_restart.m_style.normal.background);
 
-            GUI.DrawTexture(Utility_Misc.UpdateDimension(Utility_Misc.m_screenRect, pausOff), m_pauseBackground.m_texture);
-            Utility_Misc.DrawText(Utility_Misc.UpdateDimension(m_pauseTitle, pausOff),
+            GUI.DrawTexture(Utility_Misc.UpdateDimension(Utility_Misc.m_screenRect, pauseOffset), m_pauseBackground.m_texture);
+            Utility_Misc.DrawText(Utility_Misc.UpdateDimension(m_pauseTitle, pauseOffset),
                                   MB_PersistentData.m_instance.GetText(4).ToUpper() + " " + (MB_PersistentData.m_instance.GetAbsoluteLevel(MB_PersistentData.m_instance.m_world, MB_PersistentData.m_instance.m_level) + 1),
                                   m_style02,
                                   false,
@@ -334,7 +334,7 @@ public class MB_Game_Hud : MonoBehaviour
                                   TextAnchor.MiddleCenter,
                                   Vector3.one * 1.6f);
 
-            if (m_pauseContinue.GuiButton(Utility_Misc.UpdateDimension(m_pauseContinue.m_position, pausOff),
+            if (m_pauseContinue.GuiButton(Utility_Misc.UpdateDimension(m_pauseContinue.m_position, pauseOffset),
                                             MB_PersistentData.m_instance.GetText(49),
                                             m_pauseContinue.m_style,
                                             !m_active,
@@ -345,7 +345,7 @@ public class MB_Game_Hud : MonoBehaviour
 
             // Once a scene load starts, m_active is cleared and every button is disabled, which
             // blocks a second load from a repeated tap.
-            if (m_pauseRestart.GuiButton(Utility_Misc.UpdateDimension(m_pauseRestart.m_position, pausOff),
+            if (m_pauseRestart.GuiButton(Utility_Misc.UpdateDimension(m_pauseRestart.m_position, pauseOffset),
                                             MB_PersistentData.m_instance.GetText(50),
                                             m_pauseRestart.m_style,
                                             !m_active,
@@ -358,7 +358,7 @@ public class MB_Game_Hud : MonoBehaviour
                 m_active = false;
             }
 
-            if (m_pauseLevel.GuiButton(Utility_Misc.UpdateDimension(m_pauseLevel.m_position, pausOff),
+            if (m_pauseLevel.GuiButton(Utility_Misc.UpdateDimension(m_pauseLevel.m_position, pauseOffset),
                                         MB_PersistentData.m_instance.GetText(51),
                                         m_pauseLevel.m_style,
                                         !m_active,
@@ -371,7 +371,7 @@ public class MB_Game_Hud : MonoBehaviour
                 m_active = false;
             }
 
-            if (m_pauseMenu.GuiButton(Utility_Misc.UpdateDimension(m_pauseMenu.m_position, pausOff),
+            if (m_pauseMenu.GuiButton(Utility_Misc.UpdateDimension(m_pauseMenu.m_position, pauseOffset),
                                         MB_PersistentData.m_instance.GetText(52),
                                         m_pauseMenu.m_style,
                                         !m_active,
@@ -384,7 +384,7 @@ public class MB_Game_Hud : MonoBehaviour
                 m_active = false;
             }
         }
-        else if (m_bonuswindow)
+        else if (m_bonusWindow)
         {
             // Disables every control in the shop window, including Back, until GUI.enabled is
             // reset after the item loop.
@@ -434,7 +434,7 @@ public class MB_Game_Hud : MonoBehaviour
                                         !m_active))
             {
                 m_game.SetPause(false);
-                m_bonuswindow = false;
+                m_bonusWindow = false;
             }
 
             Rect offset = new Rect(0.0f, 0.0f, 0.0f, 0.0f);
@@ -571,14 +571,14 @@ public class MB_Game_Hud : MonoBehaviour
         else
         {
             // Opening the shop pauses the game; Update keeps the pause panel hidden while
-            // m_bonuswindow is set.
+            // m_bonusWindow is set.
             if (m_bonusEnable.GuiButton(Utility_Misc.UpdateDimension(m_bonusEnable.m_position),
                                         String.Empty,
                                         m_bonusEnable.m_style,
                                         !m_active))
             {
                 m_game.SetPause(true);
-                m_bonuswindow = true;
+                m_bonusWindow = true;
             }
 
             // Pause and restart are ignored while the tutorial is enabled, even though the buttons

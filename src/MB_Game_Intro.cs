@@ -71,7 +71,7 @@ public class MB_Game_Intro : MonoBehaviour
             // Old score
 
             int oldScore = MB_PersistentData.m_instance.m_worlds[MB_PersistentData.m_instance.m_world].m_levels[MB_PersistentData.m_instance.m_level].m_scoreBest;
-            string name = MB_PersistentData.m_instance.m_worlds[MB_PersistentData.m_instance.m_world].m_levels[MB_PersistentData.m_instance.m_level].m_nameBest;
+            string nameBest = MB_PersistentData.m_instance.m_worlds[MB_PersistentData.m_instance.m_world].m_levels[MB_PersistentData.m_instance.m_level].m_nameBest;
 
             Utility_Misc.DrawText(Utility_Misc.UpdateDimension(m_texts[0]),
                                     MB_PersistentData.m_instance.GetText(7) + "  " + (MB_PersistentData.m_instance.GetAbsoluteLevel(MB_PersistentData.m_instance.m_world, MB_PersistentData.m_instance.m_level) + 1),
@@ -105,7 +105,7 @@ public class MB_Game_Intro : MonoBehaviour
                 if (oldScore > 0)
                 {
                     Utility_Misc.DrawText(Utility_Misc.UpdateDimension(m_texts[6]),
-                                            name,
+                                            nameBest,
                                             m_style02, false, 0, 0, Color.white, Color.black, TextAnchor.MiddleCenter, Vector3.one);
                 }
             }

@@ -131,11 +131,11 @@ public class MB_Game_Result : MonoBehaviour
 	// Start is called once before the first execution of Update after the MonoBehaviour is created
 	public void Start () 
 	{
-		MB_Game_Hud instance = FindObjectOfType(typeof(MB_Game_Hud)) as MB_Game_Hud;
+		MB_Game_Hud hud = FindObjectOfType(typeof(MB_Game_Hud)) as MB_Game_Hud;
 
-		m_styleHud01 = instance.m_style01;
-		m_styleHud02 = instance.m_style02;
-		m_styleHud03 = instance.m_style03;
+		m_styleHud01 = hud.m_style01;
+		m_styleHud02 = hud.m_style02;
+		m_styleHud03 = hud.m_style03;
 		
 		MB_PersistentData.m_instance.m_input = MB_PersistentData.m_instance.m_player.m_name;
 	}
@@ -156,7 +156,7 @@ public class MB_Game_Result : MonoBehaviour
 				m_popupIndexBolts = 0;
 				// The index picks the thank-you text (GetText(62 + index)) in OnGUIPopup. The
 				// counter also greys out the row and blocks a second share.
-				m_popupIndexesNb[(int)m_popupIndexBolts]++;
+				m_popupIndexesNb[m_popupIndexBolts]++;
 			}
 			if (MB_PersistentData.m_instance.GetSocialNetwork().GetTwitterPostSucceed())
 			{
@@ -164,7 +164,7 @@ public class MB_Game_Result : MonoBehaviour
 				MB_PersistentData.m_instance.m_player.m_coins += 5;
 				MB_PersistentData.m_instance.SavePrefs(false);
 				m_popupIndexBolts = 1;
-				m_popupIndexesNb[(int)m_popupIndexBolts]++;
+				m_popupIndexesNb[m_popupIndexBolts]++;
 				
 			}
 			// The video button sets this counter to 1 when pressed. Here the reward is paid once
@@ -174,7 +174,7 @@ public class MB_Game_Result : MonoBehaviour
 				MB_PersistentData.m_instance.m_player.m_coins += 10;
 				MB_PersistentData.m_instance.SavePrefs(false);
 				m_popupIndexBolts = 2;
-				m_popupIndexesNb[(int)m_popupIndexBolts]++;
+				m_popupIndexesNb[m_popupIndexBolts]++;
 			}
 			return;
 		}
@@ -192,13 +192,13 @@ public class MB_Game_Result : MonoBehaviour
 		// Blinks between m_colorBlink and white. Sin runs from -1 to 1, so at -1 the colour is
 		// m_colorBlink and at 1 it is white. Alpha is forced back to 1 because the sum also moves
 		// alpha.
-		m_color = (m_colorBlink + Color.white) / 2.0f + ((float)Mathf.Sin(Mathf.Deg2Rad * m_angle)) * (Color.white - m_colorBlink) / 2.0f;
+		m_color = (m_colorBlink + Color.white) / 2.0f + Mathf.Sin(Mathf.Deg2Rad * m_angle) * (Color.white - m_colorBlink) / 2.0f;
 		m_color.a = 1.0f;
 		
 		// Achievements
 		if (m_achievementIndex >= 0)
 		{
-			m_achievement.m_texture = MB_PersistentData.m_instance.m_achievements[(int)(MB_PersistentData.m_instance.m_playingData.m_achievementsUnlocked[m_achievementIndex])].m_image;
+			m_achievement.m_texture = MB_PersistentData.m_instance.m_achievements[MB_PersistentData.m_instance.m_playingData.m_achievementsUnlocked[m_achievementIndex]].m_image;
 			m_achievementTimer += Time.deltaTime;
 			if (m_achievementTimer <= m_achievementTimerMax)
 				m_achievementY = -m_achievement.m_position.height + (m_achievementTimer * (m_achievement.m_position.y + m_achievement.m_position.height) / m_achievementTimerMax);
@@ -208,7 +208,7 @@ public class MB_Game_Result : MonoBehaviour
 			else
 			{
 				m_achievementY = m_achievement.m_position.y - ((m_achievementTimer - (m_achievementTimerMax + m_achievementTimerSleep)) * (m_achievement.m_position.y + m_achievement.m_position.height) / m_achievementTimerMax);
- 				if (m_achievementTimer >= m_achievementTimerMax * 2 + m_achievementTimerSleep * 1)
+ 				if (m_achievementTimer >= m_achievementTimerMax * 2 + m_achievementTimerSleep)
 				{
 					// A negative restart keeps the next badge above the screen for
 					// m_achievementTimerSleep seconds. The slide formula gives y below -height
@@ -298,12 +298,12 @@ public class MB_Game_Result : MonoBehaviour
 		m_displayLevel = MB_PersistentData.m_instance.m_level;
 		
 		// Character Win Lose 
-		string win = MB_PersistentData.m_instance.m_playingData.m_win ? "Win_" : "Lose_";
+		string winLose = MB_PersistentData.m_instance.m_playingData.m_win ? "Win_" : "Lose_";
 		// "d2" pads the 1-based character number, so character 0 loads "Character_Win_01".
-		m_characterWinLose = Resources.Load("Bitmaps/Characters/Character_" + win + (string)(MB_PersistentData.m_instance.GetCharacter() + 1).ToString("d2")) as Texture2D;
+		m_characterWinLose = Resources.Load("Bitmaps/Characters/Character_" + winLose + (MB_PersistentData.m_instance.GetCharacter() + 1).ToString("d2")) as Texture2D;
 
 		// Character Main
-		m_shopCharacter = Resources.Load("Bitmaps/Characters/Character_Result_" + (string)(MB_PersistentData.m_instance.GetCharacter() + 1).ToString("d2")) as Texture2D;
+		m_shopCharacter = Resources.Load("Bitmaps/Characters/Character_Result_" + (MB_PersistentData.m_instance.GetCharacter() + 1).ToString("d2")) as Texture2D;
 			
 		// Achievement
 		if (MB_PersistentData.m_instance.m_playingData.m_achievementsUnlockedNb > 0)
@@ -395,20 +395,18 @@ public class MB_Game_Result : MonoBehaviour
 	public void OnGUIPopup()
 	{
 		// Colors for the texts 
-		Color colorBackgroundButtonDisabled = new Color(100.0f / 256, 35.0f / 256, 8.0f / 256);
-		Color colorBackgroundButtonEnabled = Color.gray;
-		Color colorTextButtonEnabled = Color.black;
-		Color colorTextButtonDisabled = new Color(0.0f, 0.7f, 0.0f);
+		Color colorTitle = new Color(100.0f / 256, 35.0f / 256, 8.0f / 256);
+		Color colorRowDisabled = Color.gray;
+		Color colorRowText = Color.black;
+		Color colorRowReward = new Color(0.0f, 0.7f, 0.0f);
 		
 		// Popup background turns
 		GUI.DrawTexture(Utility_Misc.UpdateDimension(Utility_Misc.m_screenRect), m_popupTransparent);
 		
-		Rect rect = new Rect(m_popupBackground.m_position);
-		
-		GUI.DrawTexture(Utility_Misc.UpdateDimension(rect), m_popupBackground.m_texture);
+		GUI.DrawTexture(Utility_Misc.UpdateDimension(m_popupBackground.m_position), m_popupBackground.m_texture);
 		
 		// Background title
-		Utility_Misc.DrawText(Utility_Misc.UpdateDimension(m_popupTitle), MB_PersistentData.m_instance.GetText(61), m_styleHud02, false, 0, 0, colorBackgroundButtonDisabled, Color.black, TextAnchor.MiddleCenter, Vector3.one * 0.8f);
+		Utility_Misc.DrawText(Utility_Misc.UpdateDimension(m_popupTitle), MB_PersistentData.m_instance.GetText(61), m_styleHud02, false, 0, 0, colorTitle, Color.black, TextAnchor.MiddleCenter, Vector3.one * 0.8f);
 		
 		// Background buttons
 		for(int i = 0; i < m_popupButtons.Length; i++)
@@ -419,7 +417,7 @@ public class MB_Game_Result : MonoBehaviour
 			r.y += i * m_popupItemDeltaY;
 			
 			// Actions 
-			bool enabled = true;
+			bool rowEnabled = true;
 			switch(i)
 			{
 			case 0:
@@ -431,7 +429,7 @@ public class MB_Game_Result : MonoBehaviour
 				}
 				else
 					if (MB_PersistentData.m_instance.GetSocialNetwork().IsLoginFaceBook() || m_popupIndexesNb[0] > 0)
-						enabled = false;
+						rowEnabled = false;
 				break;
 			case 1:
 			// Twitter 
@@ -442,7 +440,7 @@ public class MB_Game_Result : MonoBehaviour
 				}
 				else
 					if (MB_PersistentData.m_instance.GetSocialNetwork().IsLoginTwitter() || m_popupIndexesNb[1] > 0)
-						enabled = false;
+						rowEnabled = false;
 				break;
 			case 2:
 			// Video 
@@ -454,7 +452,7 @@ public class MB_Game_Result : MonoBehaviour
 				}
 				else
 					if (m_popupIndexesNb[2] > 0 || MB_PersistentData.m_instance.GetEtCaetera().GetMovieURL().Length == 0)
-						enabled = false;
+						rowEnabled = false;
 				break;
 			}
 			
@@ -473,21 +471,21 @@ public class MB_Game_Result : MonoBehaviour
 			r.y += i * m_popupItemDeltaY;
 			// Rows use texts 65+i and 68+i, so exactly three rows (Facebook, Twitter, video) have
 			// text.
-			Utility_Misc.DrawText(Utility_Misc.UpdateDimension(r), MB_PersistentData.m_instance.GetText(65 + i), m_styleHud01, false, 0, 0, enabled ? colorTextButtonEnabled : colorBackgroundButtonEnabled, Color.black, TextAnchor.MiddleLeft, Vector3.one);
+			Utility_Misc.DrawText(Utility_Misc.UpdateDimension(r), MB_PersistentData.m_instance.GetText(65 + i), m_styleHud01, false, 0, 0, rowEnabled ? colorRowText : colorRowDisabled, Color.black, TextAnchor.MiddleLeft, Vector3.one);
 			
 			// Item Text 02 
 			r = m_popupItemText02;
 			r.y += i * m_popupItemDeltaY;
-			Utility_Misc.DrawText(Utility_Misc.UpdateDimension(r), MB_PersistentData.m_instance.GetText(68 + i), m_styleHud01, enabled, 2, 2, enabled ? colorTextButtonDisabled : colorBackgroundButtonEnabled, Color.black, TextAnchor.MiddleLeft, Vector3.one);
+			Utility_Misc.DrawText(Utility_Misc.UpdateDimension(r), MB_PersistentData.m_instance.GetText(68 + i), m_styleHud01, rowEnabled, 2, 2, rowEnabled ? colorRowReward : colorRowDisabled, Color.black, TextAnchor.MiddleLeft, Vector3.one);
 		}
 		
 		// Coins 
-		Utility_Misc.DrawText(Utility_Misc.UpdateDimension(m_popupCoins), string.Empty + MB_PersistentData.m_instance.m_player.m_coins, m_styleHud02, false, 0, 0, colorBackgroundButtonDisabled, Color.black, TextAnchor.MiddleRight, Vector3.one);
+		Utility_Misc.DrawText(Utility_Misc.UpdateDimension(m_popupCoins), string.Empty + MB_PersistentData.m_instance.m_player.m_coins, m_styleHud02, false, 0, 0, colorTitle, Color.black, TextAnchor.MiddleRight, Vector3.one);
 		GUI.DrawTexture(Utility_Misc.UpdateDimension(m_popupCoinsIcon.m_position), m_popupCoinsIcon.m_texture);
 		
 		// Item Thank you
 		if (m_popupIndexBolts >= 0)
-			Utility_Misc.DrawText(Utility_Misc.UpdateDimension(m_popupThanks), MB_PersistentData.m_instance.GetText(62 + m_popupIndexBolts), m_styleHud01, false, 0, 0, colorBackgroundButtonDisabled, Color.black, TextAnchor.MiddleCenter, Vector3.one);
+			Utility_Misc.DrawText(Utility_Misc.UpdateDimension(m_popupThanks), MB_PersistentData.m_instance.GetText(62 + m_popupIndexBolts), m_styleHud01, false, 0, 0, colorTitle, Color.black, TextAnchor.MiddleCenter, Vector3.one);
 		
 		// OK Button
 		if (m_popupOk.GuiButton(Utility_Misc.UpdateDimension(m_popupOk.m_position), string.Empty, m_popupOk.m_style, false, null, false))
@@ -502,15 +500,15 @@ public class MB_Game_Result : MonoBehaviour
 		// We have to do the new rect each time as UpdateDimension also computes the screen's size 
 		Rect frame;
 		frame = new Rect();
-		TextAnchor o = m_styleHud02.alignment;
-		bool enabled;
+		TextAnchor savedAlignment = m_styleHud02.alignment;
+		bool buttonsEnabled;
 		
 		// Timer & Counter 
 		int scoreDisplayed = 0;
-		int scoreDisplayedWorld = 0;
+		int bonusDisplayed = 0;
 		int scoreDisplayedTotal = 0;
 		int coinsDisplayed = 0;
-		Color stampColor = MB_PersistentData.m_instance.m_playingData.m_win ? m_color02 : Color.red;
+		Color valueColor = MB_PersistentData.m_instance.m_playingData.m_win ? m_color02 : Color.red;
 		
 		// GUI.depth sets the draw order of this screen against other OnGUI scripts.
 		GUI.depth = m_depth;
@@ -530,11 +528,11 @@ public class MB_Game_Result : MonoBehaviour
 			{
 				// Same count-up over the span from m_timers[0] to m_timers[1], starting from 0
 				// when the coin stage ends.
-				scoreDisplayedWorld = m_displayBonus - ((int)((m_displayBonus) * (m_timers[1] - m_timer) / (m_timers[1] - m_timers[0])));
+				bonusDisplayed = m_displayBonus - ((int)((m_displayBonus) * (m_timers[1] - m_timer) / (m_timers[1] - m_timers[0])));
 			}
 			else
 			{
-				scoreDisplayedWorld = m_displayBonus;
+				bonusDisplayed = m_displayBonus;
 				if (m_timer < m_timers[2])
 				{
 					scoreDisplayed = m_displayScore - ((int)((m_displayScore) * (m_timers[2] - m_timer) / (m_timers[2] - m_timers[1])));
@@ -548,11 +546,11 @@ public class MB_Game_Result : MonoBehaviour
 			}
 			
 		}
-		scoreDisplayedTotal = scoreDisplayed + scoreDisplayedWorld;
+		scoreDisplayedTotal = scoreDisplayed + bonusDisplayed;
 		
-		// Buttons take !enabled as their disabled flag, so they are inert while the Twitter dialog
+		// Buttons take !buttonsEnabled as their disabled flag, so they are inert while the Twitter dialog
 		// is open or an achievement message is set.
-		enabled = !MB_PersistentData.m_instance.GetSocialNetwork().GetTwitterDialog() && (m_achieve.Length == 0);
+		buttonsEnabled = !MB_PersistentData.m_instance.GetSocialNetwork().GetTwitterDialog() && (m_achieve.Length == 0);
 		
 		// Background 
 		GUI.DrawTexture(Utility_Misc.UpdateDimension(Utility_Misc.m_screenRect), m_background);
@@ -585,7 +583,7 @@ public class MB_Game_Result : MonoBehaviour
 			
 			// Player name input
 			GUI.DrawTexture(Utility_Misc.UpdateDimension(m_inputCenter.m_position), m_inputCenter.m_texture);
-			// The shared style's alignment is changed for the input and restored from o just
+			// The shared style's alignment is changed for the input and restored from savedAlignment just
 			// after.
 			m_styleHud02.alignment = TextAnchor.MiddleCenter;
 			Utility_Misc.DrawText(Utility_Misc.UpdateDimension(m_inputName), MB_PersistentData.m_instance.m_input.ToUpper(), m_styleHud01, true, 1, 1, new Color(0,0,0,0), Color.black, TextAnchor.MiddleCenter, Vector3.one);
@@ -595,7 +593,7 @@ public class MB_Game_Result : MonoBehaviour
 			// m_playerNameMaxSize.
 			if (MB_PersistentData.m_instance.m_input.Length > MB_PersistentData.m_instance.m_playerNameMaxSize)
 				MB_PersistentData.m_instance.m_input = MB_PersistentData.m_instance.m_input.Remove(MB_PersistentData.m_instance.m_playerNameMaxSize);
-			m_styleHud02.alignment = o;
+			m_styleHud02.alignment = savedAlignment;
 			// An empty field never overwrites the stored name; the old name stays until a
 			// non-empty one is typed.
 			if (MB_PersistentData.m_instance.m_input != MB_PersistentData.m_instance.m_player.m_name)
@@ -609,7 +607,7 @@ public class MB_Game_Result : MonoBehaviour
 			
 			// The coin goal is a percentage of the level's stars, with integer division. For
 			// example, 60% of 45 gives 27.
-			int spsCups = MB_PersistentData.m_instance.m_worlds[m_displayWorld].m_percentCups[2] 
+			int coinsGoal = MB_PersistentData.m_instance.m_worlds[m_displayWorld].m_percentCups[2] 
 				* MB_PersistentData.m_instance.m_worlds[m_displayWorld].m_levels[m_displayLevel].m_starsNb 
 				/ 100;
 			
@@ -618,7 +616,7 @@ public class MB_Game_Result : MonoBehaviour
 			
 			// Time
 			Utility_Misc.DrawText(Utility_Misc.UpdateDimension(m_timeText), MB_PersistentData.m_instance.GetText(11), m_styleHud01, true, 2, 2, m_color01, Color.black, TextAnchor.MiddleLeft, Vector3.one);
-			Utility_Misc.DrawText(Utility_Misc.UpdateDimension(m_time), MB_PersistentData.m_instance.m_playingData.m_win ? Utility_Misc.ConvertTimeString(MB_PersistentData.m_instance.m_playingData.m_time, true) : "--:--:---", m_styleHud01, true, 2, 2, stampColor, Color.black, TextAnchor.MiddleLeft, Vector3.one);
+			Utility_Misc.DrawText(Utility_Misc.UpdateDimension(m_time), MB_PersistentData.m_instance.m_playingData.m_win ? Utility_Misc.ConvertTimeString(MB_PersistentData.m_instance.m_playingData.m_time, true) : "--:--:---", m_styleHud01, true, 2, 2, valueColor, Color.black, TextAnchor.MiddleLeft, Vector3.one);
 			
 			// Goal 
 			Utility_Misc.DrawText(Utility_Misc.UpdateDimension(m_goalText), MB_PersistentData.m_instance.GetText(12), m_styleHud01, true, 2, 2, m_color01, Color.black, TextAnchor.MiddleLeft, Vector3.one);
@@ -626,11 +624,11 @@ public class MB_Game_Result : MonoBehaviour
 			
 			// Coins 
 			Utility_Misc.DrawText(Utility_Misc.UpdateDimension(m_coinsText), MB_PersistentData.m_instance.GetText(13), m_styleHud01, true, 2, 2, m_color01, Color.black, TextAnchor.MiddleLeft, Vector3.one);
-			Utility_Misc.DrawText(Utility_Misc.UpdateDimension(m_coins), coinsDisplayed + "/" + spsCups, m_styleHud01, true, 2, 2, stampColor, Color.black, TextAnchor.MiddleLeft, Vector3.one);
+			Utility_Misc.DrawText(Utility_Misc.UpdateDimension(m_coins), coinsDisplayed + "/" + coinsGoal, m_styleHud01, true, 2, 2, valueColor, Color.black, TextAnchor.MiddleLeft, Vector3.one);
 			
 			// Score 
 			Utility_Misc.DrawText(Utility_Misc.UpdateDimension(m_scoreText), MB_PersistentData.m_instance.GetText(14), m_styleHud02, true, 2, 2, m_color01, Color.black, TextAnchor.MiddleLeft, Vector3.one);
-			Utility_Misc.DrawText(Utility_Misc.UpdateDimension(m_score), "" + scoreDisplayedTotal, m_styleHud02, true, 2, 2, stampColor, Color.black, TextAnchor.MiddleRight, Vector3.one);
+			Utility_Misc.DrawText(Utility_Misc.UpdateDimension(m_score), "" + scoreDisplayedTotal, m_styleHud02, true, 2, 2, valueColor, Color.black, TextAnchor.MiddleRight, Vector3.one);
 			
 			// Treasure 
 			if (m_displayWorld == MB_PersistentData.m_instance.m_worlds.Length - 2)
@@ -651,7 +649,7 @@ public class MB_Game_Result : MonoBehaviour
 				if (MB_PersistentData.m_instance.m_playingData.m_time <= MB_PersistentData.m_instance.m_worlds[m_displayWorld].m_levels[m_displayLevel].m_timeMax)
 					GUI.DrawTexture(Utility_Misc.UpdateDimension(m_cups[1]), m_cupOnItem);
 				
-				if (m_displayCoins >= spsCups)
+				if (m_displayCoins >= coinsGoal)
 					GUI.DrawTexture(Utility_Misc.UpdateDimension(m_cups[2]), m_cupOnItem);
 			}
 			
@@ -669,8 +667,8 @@ public class MB_Game_Result : MonoBehaviour
 		
 		// Winning and losing use different shop buttons. Only one is evaluated, thanks to the
 		// m_win check.
-		if ((MB_PersistentData.m_instance.m_playingData.m_win && m_shop.GuiButton(Utility_Misc.UpdateDimension(m_shop.m_position), string.Empty, m_shop.m_style, !enabled, null, false)) || 
-		    (!MB_PersistentData.m_instance.m_playingData.m_win && m_shopOver.GuiButton(Utility_Misc.UpdateDimension(m_shopOver.m_position), string.Empty, m_shopOver.m_style, !enabled, null, false)))
+		if ((MB_PersistentData.m_instance.m_playingData.m_win && m_shop.GuiButton(Utility_Misc.UpdateDimension(m_shop.m_position), string.Empty, m_shop.m_style, !buttonsEnabled, null, false)) || 
+		    (!MB_PersistentData.m_instance.m_playingData.m_win && m_shopOver.GuiButton(Utility_Misc.UpdateDimension(m_shopOver.m_position), string.Empty, m_shopOver.m_style, !buttonsEnabled, null, false)))
 		{
 			ExitResults();
 			MB_PersistentData.m_instance.m_menuState = MB_Menu.MB_MenuState.MB_MenuStateStore;
@@ -684,7 +682,7 @@ public class MB_Game_Result : MonoBehaviour
 		if (!MB_PersistentData.m_instance.m_playingData.m_win)
 		{
 			// In case of failure you can go shopping, retry or menu
-			if (m_tutorialOver.GuiButton(Utility_Misc.UpdateDimension(m_tutorialOver.m_position), string.Empty, m_tutorialOver.m_style, !enabled, null, false))
+			if (m_tutorialOver.GuiButton(Utility_Misc.UpdateDimension(m_tutorialOver.m_position), string.Empty, m_tutorialOver.m_style, !buttonsEnabled, null, false))
 			{
 				ExitResults();
 				MB_PersistentData.m_instance.LoadLevel("Tutorials", true);
@@ -700,19 +698,19 @@ public class MB_Game_Result : MonoBehaviour
 		{
 			// In case of win you can go shopping, coins, watch video, replay, menu or next one 
 			GUI.DrawTexture(Utility_Misc.UpdateDimension(m_character), m_shopCharacter);
-			if (m_pharmacy.GuiButton(Utility_Misc.UpdateDimension(m_pharmacy.m_position), string.Empty, m_pharmacy.m_style, !enabled, null, false))
+			if (m_pharmacy.GuiButton(Utility_Misc.UpdateDimension(m_pharmacy.m_position), string.Empty, m_pharmacy.m_style, !buttonsEnabled, null, false))
 			{
 				m_popupEnabled = true;
 			}
 		}
 		
 		// Lose or Win for replay and menu 
-		if (m_replay.GuiButton(Utility_Misc.UpdateDimension(MB_PersistentData.m_instance.m_playingData.m_win ? m_replay.m_position : m_replayOver), string.Empty, m_replay.m_style, !enabled, null, false))
+		if (m_replay.GuiButton(Utility_Misc.UpdateDimension(MB_PersistentData.m_instance.m_playingData.m_win ? m_replay.m_position : m_replayOver), string.Empty, m_replay.m_style, !buttonsEnabled, null, false))
 		{
 			ExitResults();
 			MB_PersistentData.m_instance.LoadLevel(m_displayWorld, m_displayLevel);
 		}
-		if (m_menu.GuiButton(Utility_Misc.UpdateDimension(MB_PersistentData.m_instance.m_playingData.m_win ? m_menu.m_position : m_menuOver), string.Empty, m_menu.m_style, !enabled, null, false))
+		if (m_menu.GuiButton(Utility_Misc.UpdateDimension(MB_PersistentData.m_instance.m_playingData.m_win ? m_menu.m_position : m_menuOver), string.Empty, m_menu.m_style, !buttonsEnabled, null, false))
 		{
 			ExitResults();
 			MB_PersistentData.m_instance.m_menuState = MB_Menu.MB_MenuState.MB_MenuStateLevel;
@@ -727,7 +725,7 @@ public class MB_Game_Result : MonoBehaviour
 			int levelNext = MB_PersistentData.m_instance.m_level;
 			
 			MB_PersistentData.m_instance.GetNextWorldLevel(ref worldNext, ref levelNext);
-			if (m_next.GuiButton(Utility_Misc.UpdateDimension(m_next.m_position), string.Empty, m_next.m_style, !enabled, null, false))
+			if (m_next.GuiButton(Utility_Misc.UpdateDimension(m_next.m_position), string.Empty, m_next.m_style, !buttonsEnabled, null, false))
 			{
 				// The main camera is switched off before the next scene or menu loads.
 				Camera.mainCamera.gameObject.active=false;
@@ -769,20 +767,15 @@ public class MB_Game_Result : MonoBehaviour
 		// Display score submitted 
 		if (MB_PersistentData.m_instance.m_playingData.m_win && MB_PersistentData.m_instance.GetLeaderBoard().GetSentScoreOk() != MB_LeaderBoard.MB_ScoreAck.MB_ScoreAck_None)
 		{
-			string text = string.Empty;
-			text = MB_PersistentData.m_instance.GetText(15) + (MB_PersistentData.m_instance.GetLeaderBoard().GetRankDelta() > 0 ? " +" + MB_PersistentData.m_instance.GetLeaderBoard().GetRankDelta() + " " + MB_PersistentData.m_instance.GetText(74) : string.Empty);
+			string text = MB_PersistentData.m_instance.GetText(15) + (MB_PersistentData.m_instance.GetLeaderBoard().GetRankDelta() > 0 ? " +" + MB_PersistentData.m_instance.GetLeaderBoard().GetRankDelta() + " " + MB_PersistentData.m_instance.GetText(74) : string.Empty);
 			Utility_Misc.DrawText(Utility_Misc.UpdateDimension(m_scoreSubmitted), text, m_styleHud01, true, 2, 2, new Color(1, 1, 1, Mathf.Sin(m_scoreSubmittedAlpha)), new Color(0, 0, 0, Mathf.Sin(m_scoreSubmittedAlpha)), TextAnchor.MiddleRight, Vector3.one * 0.8f);
 		}
 		
 		if (m_swelenTexture != null && m_swelenUrl != null && m_swelenUrl.Length > 0)
 		{
-			// GUIStyleState is a reference type, so setting g.background changes the button
-			// style's normal state directly.
-			GUIStyleState g = m_buttonSwelen.m_style.normal;
-			Texture2D t = m_swelenTexture;
-			m_buttonSwelen.m_style.active.background = t;
-			g.background = t;
-			if (m_buttonSwelen.GuiButton(Utility_Misc.UpdateDimension(m_buttonSwelen.m_position), string.Empty, m_buttonSwelen.m_style, !enabled, null, false))
+			m_buttonSwelen.m_style.active.background = m_swelenTexture;
+			m_buttonSwelen.m_style.normal.background = m_swelenTexture;
+			if (m_buttonSwelen.GuiButton(Utility_Misc.UpdateDimension(m_buttonSwelen.m_position), string.Empty, m_buttonSwelen.m_style, !buttonsEnabled, null, false))
 			{
 				Application.OpenURL(m_swelenUrl);
 			}

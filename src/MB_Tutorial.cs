@@ -103,8 +103,8 @@ public class MB_Tutorial : MonoBehaviour
 	{
 		bool isTouched = false;
 		
-		// file dimension
-		Rect imageRect;
+		// drag, in design units
+		Rect dragRect;
 		
 		// control
 		float max = (m_indexes.Length - 1) / m_maxPerPage;
@@ -124,12 +124,12 @@ public class MB_Tutorial : MonoBehaviour
 			m_movetimer += Time.deltaTime;
 			if(Input.GetTouch(0).phase == TouchPhase.Moved)
 			{
-				imageRect = m_touchRect;
-				imageRect.x = Input.GetTouch(0).deltaPosition.x;
-				imageRect = Utility_Misc.GetDimensionInv(imageRect);
+				dragRect = m_touchRect;
+				dragRect.x = Input.GetTouch(0).deltaPosition.x;
+				dragRect = Utility_Misc.GetDimensionInv(dragRect);
 				// The drag is converted back to design units before it is scaled, and the result
 				// is clamped to the range 0 to max pages.
-				m_scrollOffset -= imageRect.x * m_scrollSpeed;
+				m_scrollOffset -= dragRect.x * m_scrollSpeed;
 				if(m_scrollOffset < 0)
 				{
 					m_scrollOffset = 0;
@@ -142,19 +142,19 @@ public class MB_Tutorial : MonoBehaviour
 		}
 		else
 		{
-			int intValueGoal = Mathf.RoundToInt(m_scrollOffset);
+			int targetPage = Mathf.RoundToInt(m_scrollOffset);
 			bool finishMove = false;
-			if(Mathf.Abs(intValueGoal - m_scrollOffset) > 0.1f)
+			if(Mathf.Abs(targetPage - m_scrollOffset) > 0.1f)
 			{
 				// When the finger is lifted, the offset eases a third of the way toward the
 				// nearest page each frame, then snaps to it once within 0.1.
-				m_scrollOffset += (intValueGoal - m_scrollOffset) * 1.0f / 3.0f;
+				m_scrollOffset += (targetPage - m_scrollOffset) * 1.0f / 3.0f;
 			}
 			else
 			{
-				m_scrollOffset = intValueGoal;
+				m_scrollOffset = targetPage;
 			}
-			if(m_scrollOffset == intValueGoal)
+			if(m_scrollOffset == targetPage)
 			{
 				finishMove = true;
 			}
