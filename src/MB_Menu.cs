@@ -80,7 +80,7 @@ public class MB_Menu : MonoBehaviour
 	private MB_MenuState	m_stateWanted;				// Gui button will change the state if the player wants to move
 	private bool			m_stateWantedBool;			// Gui button can change the state after the fade
 	private float			m_stateTime;				// Timer
-	private float			m_start;					// X Position
+	private float			m_fadeX;					// X Position
 	private float			m_cloudX;					// Clouds position
 
 	public void Start()
@@ -375,14 +375,14 @@ public class MB_Menu : MonoBehaviour
 		GUI.color = MB_PersistentData.m_instance.GetFade().GetColor();			// Same Alpha
 
 		// Draw background according with the faded colors
-		m_start = MB_PersistentData.m_instance.GetFade().GetX();
+		m_fadeX = MB_PersistentData.m_instance.GetFade().GetX();
 		Rect position = m_background.m_position;
 
-		position.x = position.x + m_start;
+		position.x = position.x + m_fadeX;
 		GUI.DrawTexture(Utility_Misc.UpdateDimension(position), m_background.m_texture);
 
 		// Draw the second background on the left or on the right
-		if (m_start < 0.0f)
+		if (m_fadeX < 0.0f)
 			position.x += m_background.m_position.width;
 		else
 			position.x -= m_background.m_position.width;

@@ -148,8 +148,6 @@ public class MB_Menu_Button
 			}
 		}
 
-		bool enable = true;
-
 		// Must I rotate
 		if (m_rotationSpeed != 0.0f)
 		{
@@ -161,7 +159,7 @@ public class MB_Menu_Button
 		}
 
 		// After changing the rect in any case I need to call to GUI button
-		if (GUI.Button(rect, str, style) && !blocked && enable)
+		if (GUI.Button(rect, str, style) && !blocked)
 			m_clicked = true;
 
 		// Restore GUI button

@@ -79,7 +79,7 @@ public class MB_Menu_Level : MonoBehaviour
 	{
 	  Vector2	center	= new Vector2();
 	  Rect		rect	= new Rect();
-	  Rect		rect3	= new Rect();
+	  Rect		groupOffset	= new Rect();
 	  
 	  if(MB_PersistentData.m_instance.m_worlds[world].m_levels[level].m_treasureFound == false)
 		m_button.m_style.normal.background = m_button.m_style.active.background = window.m_photo01;
@@ -88,67 +88,67 @@ public class MB_Menu_Level : MonoBehaviour
 
 	  // Items are placed inside a group that is shifted per page; decal holds the item's screen
 	  // offset and is subtracted here, with half the button width added.
-	  rect3.x = -decal.x + m_button.m_position.width / 2.0f;
-	  rect3.y = -decal.y;
+	  groupOffset.x = -decal.x + m_button.m_position.width / 2.0f;
+	  groupOffset.y = -decal.y;
 	  
 	  if(m_padLock == null || m_padLock.m_texture == null)
 	  {
-		if(m_button.GuiButton(Utility_Misc.UpdateDimension(m_button.m_position, rect3), string.Empty, m_button.m_style) && clicked == true)
+		if(m_button.GuiButton(Utility_Misc.UpdateDimension(m_button.m_position, groupOffset), string.Empty, m_button.m_style) && clicked == true)
 		{
 		  MB_PersistentData.m_instance.m_level = level;
 		  MB_PersistentData.m_instance.LoadLevel(MB_PersistentData.m_instance.m_world, MB_PersistentData.m_instance.m_level);
 		}
 	  }
 	  else
-		GUI.DrawTexture(Utility_Misc.UpdateDimension(m_button.m_position, rect3), m_button.m_style.normal.background);
+		GUI.DrawTexture(Utility_Misc.UpdateDimension(m_button.m_position, groupOffset), m_button.m_style.normal.background);
 	  
 	  GUI.color = Color.white;
 	  
 	  if(m_padLock == null || m_padLock.m_texture == null)
 	  {
 		if(MB_PersistentData.m_instance.m_worlds[world].m_levels[level].m_cup == true)
-		  GUI.DrawTexture(Utility_Misc.UpdateDimension(m_cup.m_position, rect3), m_cup.m_texture);
+		  GUI.DrawTexture(Utility_Misc.UpdateDimension(m_cup.m_position, groupOffset), m_cup.m_texture);
 		else
 		{
-		  GUI.DrawTexture(Utility_Misc.UpdateDimension(m_cupOff.m_position, rect3), m_cupOff.m_texture);
+		  GUI.DrawTexture(Utility_Misc.UpdateDimension(m_cupOff.m_position, groupOffset), m_cupOff.m_texture);
 		  
 		  if(MB_PersistentData.m_instance.IsGetCupLevelFinished(world, level))
-			GUI.DrawTexture(Utility_Misc.UpdateDimension(m_cups[0], rect3), m_cupOnItem);
+			GUI.DrawTexture(Utility_Misc.UpdateDimension(m_cups[0], groupOffset), m_cupOnItem);
 		  if(MB_PersistentData.m_instance.IsGetCupLevelTime(world, level))
-			GUI.DrawTexture(Utility_Misc.UpdateDimension(m_cups[1], rect3), m_cupOnItem);
+			GUI.DrawTexture(Utility_Misc.UpdateDimension(m_cups[1], groupOffset), m_cupOnItem);
 		  // Each cup condition fills its own slot in m_cups, so m_cups needs at least three
 		  // entries.
 		  if(MB_PersistentData.m_instance.IsGetCupLevelCoins(world, level, MB_PersistentData.m_instance.m_worlds[world].m_levels[level].m_stars))
-			GUI.DrawTexture(Utility_Misc.UpdateDimension(m_cups[2], rect3), m_cupOnItem);
+			GUI.DrawTexture(Utility_Misc.UpdateDimension(m_cups[2], groupOffset), m_cupOnItem);
 		}
 	  }
 	  else
-		GUI.DrawTexture(Utility_Misc.UpdateDimension(m_padLock.m_position, rect3), m_padLock.m_texture);
+		GUI.DrawTexture(Utility_Misc.UpdateDimension(m_padLock.m_position, groupOffset), m_padLock.m_texture);
 
 	  rect.x = m_button.m_position.x + m_button.m_position.width / 2.0f;
 	  rect.y = m_button.m_position.y + m_button.m_position.height / 2.0f;
-	  rect = Utility_Misc.UpdateDimension(rect, rect3);
+	  rect = Utility_Misc.UpdateDimension(rect, groupOffset);
 	  center.x = rect.x;
 	  center.y = rect.y;
 	  // Item text is tilted 2 degrees around the photo centre to match the photo; the rotation is
 	  // undone at the end, otherwise it would add up for every following item.
 	  GUIUtility.RotateAroundPivot(2.0f, center);
 	  
-	  Utility_Misc.DrawText(Utility_Misc.UpdateDimension(m_level.m_position, rect3), m_level.m_text, window.m_menu.m_style02, false, 0, 0, new Color(0.92f, 0.31f, 0.12f), Color.black, TextAnchor.MiddleCenter, Vector3.one);
+	  Utility_Misc.DrawText(Utility_Misc.UpdateDimension(m_level.m_position, groupOffset), m_level.m_text, window.m_menu.m_style02, false, 0, 0, new Color(0.92f, 0.31f, 0.12f), Color.black, TextAnchor.MiddleCenter, Vector3.one);
 	  
 	  // Once all stars are collected, the time and score labels are replaced by the coin icon.
 	  bool	special	= MB_PersistentData.m_instance.m_worlds[world].m_levels[level].m_stars >= MB_PersistentData.m_instance.m_worlds[world].m_levels[level].m_starsNb;
 	  
 	  if(special == false)
 	  {
-		Utility_Misc.DrawText(Utility_Misc.UpdateDimension(m_timeT.m_position, rect3), m_timeT.m_text, window.m_menu.m_style03, false, 0, 0, Color.black, Color.black, TextAnchor.MiddleLeft, Vector3.one);
-		Utility_Misc.DrawText(Utility_Misc.UpdateDimension(m_scoreT.m_position, rect3), m_scoreT.m_text, window.m_menu.m_style03, false, 0, 0, Color.black, Color.black, TextAnchor.MiddleLeft, Vector3.one);
+		Utility_Misc.DrawText(Utility_Misc.UpdateDimension(m_timeT.m_position, groupOffset), m_timeT.m_text, window.m_menu.m_style03, false, 0, 0, Color.black, Color.black, TextAnchor.MiddleLeft, Vector3.one);
+		Utility_Misc.DrawText(Utility_Misc.UpdateDimension(m_scoreT.m_position, groupOffset), m_scoreT.m_text, window.m_menu.m_style03, false, 0, 0, Color.black, Color.black, TextAnchor.MiddleLeft, Vector3.one);
 	  }
 	  else
-		GUI.DrawTexture(Utility_Misc.UpdateDimension(m_coinRect, rect3), m_coin);
+		GUI.DrawTexture(Utility_Misc.UpdateDimension(m_coinRect, groupOffset), m_coin);
 	  
-	  Utility_Misc.DrawText(Utility_Misc.UpdateDimension(m_time.m_position, rect3), m_time.m_text, window.m_menu.m_style03, false, 0, 0, Color.black, Color.black, TextAnchor.MiddleRight, Vector3.one);
-	  Utility_Misc.DrawText(Utility_Misc.UpdateDimension(m_score.m_position, rect3), m_score.m_text, window.m_menu.m_style03, false, 0, 0, Color.black, Color.black, TextAnchor.MiddleRight, Vector3.one);
+	  Utility_Misc.DrawText(Utility_Misc.UpdateDimension(m_time.m_position, groupOffset), m_time.m_text, window.m_menu.m_style03, false, 0, 0, Color.black, Color.black, TextAnchor.MiddleRight, Vector3.one);
+	  Utility_Misc.DrawText(Utility_Misc.UpdateDimension(m_score.m_position, groupOffset), m_score.m_text, window.m_menu.m_style03, false, 0, 0, Color.black, Color.black, TextAnchor.MiddleRight, Vector3.one);
 	  GUIUtility.RotateAroundPivot(-2.0f, center);
 	}
   };
@@ -169,8 +169,8 @@ public class MB_Menu_Level : MonoBehaviour
   /// </summary>
   private static float				m_scrollOffset			= 0;
   private static float				m_movetimer				= 0;
-  private static float				m_movetimer2			= 0;
-  private static bool				m_move					= false;
+  private static float				m_releaseTimer			= 0;
+  private static bool				m_released				= false;
   #endregion
   
   #region FUNCTIONS
@@ -260,23 +260,23 @@ public class MB_Menu_Level : MonoBehaviour
 	if(m_world != 0)
 	  return;
 
-	if(m_move == true)
+	if(m_released == true)
 	{
-	  m_movetimer2 += Time.deltaTime;
+	  m_releaseTimer += Time.deltaTime;
 	  
 	  // After the finger lifts, the drag timer is kept for 0.8 s so the release is not taken as a
 	  // tap, then both timers reset.
-	  if(m_movetimer2 >= 0.8f)
+	  if(m_releaseTimer >= 0.8f)
 	  {
-		m_movetimer2 = m_movetimer = 0;
-		m_move = false;
+		m_releaseTimer = m_movetimer = 0;
+		m_released = false;
 	  }
 	}
 	else
-	  m_movetimer2 = 0;
+	  m_releaseTimer = 0;
 	
 	if(Input.touchCount == 0 && m_movetimer != 0)
-	  m_move = true;
+	  m_released = true;
 	
 	// Touch positions have their origin at the bottom of the screen while GUI rects start at the
 	// top, hence the flip of y.
@@ -286,22 +286,22 @@ public class MB_Menu_Level : MonoBehaviour
 	  m_movetimer += Time.deltaTime;
 	  if(Input.GetTouch(0).phase == TouchPhase.Moved)
 	  {
-		Rect	tmp;
+		Rect	drag;
 		// The last persistent world is the treasure page, which is never swiped to, so the highest
 		// offset is Length - 2; with 6 worlds it is 4.
-		float	delataMax	= MB_PersistentData.m_instance.m_worlds.Length - 2;
+		float	maxOffset	= MB_PersistentData.m_instance.m_worlds.Length - 2;
 		
-		tmp = m_touchRect;
-		tmp.x = Input.GetTouch(0).deltaPosition.x;
+		drag = m_touchRect;
+		drag.x = Input.GetTouch(0).deltaPosition.x;
 		// Only x is needed: the raw pixel delta goes through the inverse layout scale so swipe
 		// speed matches across resolutions.
-		tmp = Utility_Misc.GetDimensionInv(tmp);
+		drag = Utility_Misc.GetDimensionInv(drag);
 		  
-		m_scrollOffset -= (tmp.x * m_scrollSpeed);
+		m_scrollOffset -= (drag.x * m_scrollSpeed);
 		if(m_scrollOffset < 0.0f)
 		  m_scrollOffset = 0.0f;
-		if(m_scrollOffset > delataMax)
-		  m_scrollOffset = delataMax;
+		if(m_scrollOffset > maxOffset)
+		  m_scrollOffset = maxOffset;
 	  }
 	}
 	else
@@ -414,8 +414,6 @@ public class MB_Menu_Level : MonoBehaviour
 
   public void OnGUI()
   {
-	const bool	cst	= true;
-
 	GUI.depth = m_depth;
 
 	// Disables all widgets under the popup, or everything while the store reports out of order.
@@ -455,7 +453,7 @@ public class MB_Menu_Level : MonoBehaviour
 	  GUI.DrawTexture(Utility_Misc.UpdateDimension(m_worldsNumbersRect[m_world]), m_worldsNumbers[m_world * 2 + 1]);
 	}
 
-	Rect	rect = new Rect((((float)m_world - m_scrollOffset) * Utility_Misc.m_screenRect.width), 0, Utility_Misc.m_screenRect.width, Utility_Misc.m_screenRect.height);
+	Rect	rect = new Rect(((m_world - m_scrollOffset) * Utility_Misc.m_screenRect.width), 0, Utility_Misc.m_screenRect.width, Utility_Misc.m_screenRect.height);
 
 	GUI.BeginGroup(Utility_Misc.UpdateDimension(rect));
 	  for(int i = 0; i < m_items.Count; ++i)
@@ -463,7 +461,7 @@ public class MB_Menu_Level : MonoBehaviour
 
 	  // Every world except world 4 shows the buy button; world 4 shows it only while locked and
 	  // otherwise shows the treasure button.
-	  if(m_world != 4 || MB_PersistentData.m_instance.IsWorldLocked(m_world) == cst)
+	  if(m_world != 4 || MB_PersistentData.m_instance.IsWorldLocked(m_world) == true)
 	  {
 		if(MB_PersistentData.m_instance.IsWorldLocked(m_world) == true)
 		  GUI.color = m_color;

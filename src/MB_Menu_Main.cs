@@ -59,7 +59,7 @@ public class MB_Menu_Main : MonoBehaviour
 	bool							m_poppopOn = false;
 	Color							m_color = Color.white;
 	float							m_angle = 0.0f;
-	bool							m_mon = false;
+	bool							m_buttonsBlocked = false;
 	
 	public void Start()
 	{
@@ -116,7 +116,7 @@ public class MB_Menu_Main : MonoBehaviour
 		// The unread count shows only when it is positive.
 		if (messages.Count > 0)
 		{
-			if (m_popupBall.GuiButton(Utility_Misc.UpdateDimension(m_popupBall.m_position), string.Empty, m_popupBall.m_style, m_mon, null, false))
+			if (m_popupBall.GuiButton(Utility_Misc.UpdateDimension(m_popupBall.m_position), string.Empty, m_popupBall.m_style, m_buttonsBlocked, null, false))
 			{
 				m_popupOn = true;
 			}
@@ -184,7 +184,7 @@ public class MB_Menu_Main : MonoBehaviour
 	/// </summary>
 	public void DrawBanner()
 	{
-		Rect _rect;
+		Rect rect;
 		
 		float deltay = 32.0f;
 		// The sliding panel follows the banner button. It sits deltay pixels below the button and
@@ -192,15 +192,15 @@ public class MB_Menu_Main : MonoBehaviour
 		m_bannerCenter.m_position.y = m_banner.m_position.y - m_bannerY + deltay;
 		GUI.DrawTexture(Utility_Misc.UpdateDimension(m_bannerCenter.m_position), m_bannerCenter.m_texture);
 		
-		_rect = m_banner.m_position;
-		_rect.y = m_banner.m_position.y - m_bannerY;
-		if (m_banner.GuiButton(Utility_Misc.UpdateDimension(_rect), string.Empty, m_banner.m_style, m_mon, null, false))
+		rect = m_banner.m_position;
+		rect.y = m_banner.m_position.y - m_bannerY;
+		if (m_banner.GuiButton(Utility_Misc.UpdateDimension(rect), string.Empty, m_banner.m_style, m_buttonsBlocked, null, false))
 		{
 			m_bannerOn = !m_bannerOn;
 		}
 		
-		_rect = m_bannerCenter.m_position;
-		GUI.BeginGroup(Utility_Misc.UpdateDimension(_rect));
+		rect = m_bannerCenter.m_position;
+		GUI.BeginGroup(Utility_Misc.UpdateDimension(rect));
 		// Inside the group, coordinates are relative to the group's origin, so the window offset
 		// is zeroed here. It must be restored before EndGroup, or every control drawn afterwards
 		// would be misplaced.
@@ -208,51 +208,51 @@ public class MB_Menu_Main : MonoBehaviour
 		
 		// Without leaderboards, the remaining social buttons use the alternate rectangles so the
 		// missing leaderboard button leaves no gap.
-		bool IsLeaderBoardEnable = MB_PersistentData.m_instance.GetGameCenter().IsLeaderBoardEnable();
-		if (IsLeaderBoardEnable == true)
+		bool leaderBoardEnabled = MB_PersistentData.m_instance.GetGameCenter().IsLeaderBoardEnable();
+		if (leaderBoardEnabled == true)
 		{
-			_rect = new Rect(m_raptr.m_position);
+			rect = new Rect(m_raptr.m_position);
 		}
 		else
 		{
-			_rect = new Rect(m_raptrNoGameCenter);
+			rect = new Rect(m_raptrNoGameCenter);
 		}
-		if (m_raptr.GuiButton(Utility_Misc.UpdateDimension(_rect), string.Empty, m_raptr.m_style, m_mon, null, false))
+		if (m_raptr.GuiButton(Utility_Misc.UpdateDimension(rect), string.Empty, m_raptr.m_style, m_buttonsBlocked, null, false))
 		{
 			Application.OpenURL(MB_PersistentData.m_woaRaptr);
 		}
 		
-		if (IsLeaderBoardEnable == true)
+		if (leaderBoardEnabled == true)
 		{
-			_rect = new Rect(m_gameCenter.m_position);
-			if (m_gameCenter.GuiButton(Utility_Misc.UpdateDimension(_rect), string.Empty, m_gameCenter.m_style, m_mon, null, false))
+			rect = new Rect(m_gameCenter.m_position);
+			if (m_gameCenter.GuiButton(Utility_Misc.UpdateDimension(rect), string.Empty, m_gameCenter.m_style, m_buttonsBlocked, null, false))
 			{
 				MB_PersistentData.m_instance.GetGameCenter().ShowLeaderBoard();
 			}
 		}
 		
-		if (IsLeaderBoardEnable == true)
+		if (leaderBoardEnabled == true)
 		{
-			_rect = new Rect(m_faceBook.m_position);
+			rect = new Rect(m_faceBook.m_position);
 		}
 		else
 		{
-			_rect = new Rect(m_faceBookNoGameCenter);
+			rect = new Rect(m_faceBookNoGameCenter);
 		}
-		if (m_faceBook.GuiButton(Utility_Misc.UpdateDimension(_rect), string.Empty, m_faceBook.m_style, m_mon, null, false))
+		if (m_faceBook.GuiButton(Utility_Misc.UpdateDimension(rect), string.Empty, m_faceBook.m_style, m_buttonsBlocked, null, false))
 		{
 			Application.OpenURL(MB_PersistentData.m_caltabexFaceBook);
 		}
 
-		if (IsLeaderBoardEnable == true)
+		if (leaderBoardEnabled == true)
 		{
-			_rect = new Rect(m_twitter.m_position);
+			rect = new Rect(m_twitter.m_position);
 		}
 		else
 		{
-			_rect = new Rect(m_twitterNoGameCenter);
+			rect = new Rect(m_twitterNoGameCenter);
 		}
-		if (m_twitter.GuiButton(Utility_Misc.UpdateDimension(_rect), string.Empty, m_twitter.m_style, m_mon, null, false))
+		if (m_twitter.GuiButton(Utility_Misc.UpdateDimension(rect), string.Empty, m_twitter.m_style, m_buttonsBlocked, null, false))
 		{
 			Application.OpenURL(MB_PersistentData.m_caltabexTwitter);
 		}
@@ -265,7 +265,7 @@ public class MB_Menu_Main : MonoBehaviour
 	public void OnGUI()
 	{
 		// Reset at the start of each GUI pass and passed to every button.
-		m_mon = false;
+		m_buttonsBlocked = false;
 		
 		GUI.depth = m_depth;
 		// While the one-time notice is open, every control drawn before it is disabled, so only
@@ -292,25 +292,25 @@ public class MB_Menu_Main : MonoBehaviour
 		{
 			GUI.color = m_color;
 		}
-		if (m_store.GuiButton(Utility_Misc.UpdateDimension(m_store.m_position), string.Empty, m_store.m_style, m_mon, null, false))
+		if (m_store.GuiButton(Utility_Misc.UpdateDimension(m_store.m_position), string.Empty, m_store.m_style, m_buttonsBlocked, null, false))
 		{
 			m_menu.SetState(MB_Menu.MB_MenuState.MB_MenuStateStore, false, MB_PersistentData.m_instance.m_world, true, false, 1);
 		}
 		// Resets the tint right after the store button so that only that button blinks.
 		GUI.color = Color.white;
-		if (m_leaderBoard.GuiButton(Utility_Misc.UpdateDimension(m_leaderBoard.m_position), string.Empty, m_leaderBoard.m_style, m_mon, null, false))
+		if (m_leaderBoard.GuiButton(Utility_Misc.UpdateDimension(m_leaderBoard.m_position), string.Empty, m_leaderBoard.m_style, m_buttonsBlocked, null, false))
 		{
 			m_menu.SetState(MB_Menu.MB_MenuState.MB_MenuStateLeaderBoard, false, MB_PersistentData.m_instance.m_world, true, false, 1);
 		}
-		if (m_settings.GuiButton(Utility_Misc.UpdateDimension(m_settings.m_position), string.Empty, m_settings.m_style, m_mon, null, false))
+		if (m_settings.GuiButton(Utility_Misc.UpdateDimension(m_settings.m_position), string.Empty, m_settings.m_style, m_buttonsBlocked, null, false))
 		{
 			m_menu.SetState(MB_Menu.MB_MenuState.MB_MenuStateSettings, false, MB_PersistentData.m_instance.m_world, true, false, 1);
 		}
-		if (m_tutorial.GuiButton(Utility_Misc.UpdateDimension(m_tutorial.m_position), string.Empty, m_tutorial.m_style, m_mon, null, false))
+		if (m_tutorial.GuiButton(Utility_Misc.UpdateDimension(m_tutorial.m_position), string.Empty, m_tutorial.m_style, m_buttonsBlocked, null, false))
 		{
 			MB_PersistentData.m_instance.LoadLevel("Tutorials", true);
 		}
-		if (m_play.GuiButton(Utility_Misc.UpdateDimension(m_play.m_position), string.Empty, m_play.m_style, m_mon, null, false))
+		if (m_play.GuiButton(Utility_Misc.UpdateDimension(m_play.m_position), string.Empty, m_play.m_style, m_buttonsBlocked, null, false))
 		{
 			m_menu.SetState(MB_Menu.MB_MenuState.MB_MenuStateLevel, false, MB_PersistentData.m_instance.m_world, true, false, 1);
 		}
@@ -322,14 +322,14 @@ public class MB_Menu_Main : MonoBehaviour
 		// state.
 		m_giftiz.m_style.normal.background = normalTexture;
 		m_giftiz.m_style.active.background = activeTexture;
-		if (m_giftiz.GuiButton(Utility_Misc.UpdateDimension(m_giftiz.m_position), string.Empty, m_giftiz.m_style, m_mon, null, false))
+		if (m_giftiz.GuiButton(Utility_Misc.UpdateDimension(m_giftiz.m_position), string.Empty, m_giftiz.m_style, m_buttonsBlocked, null, false))
 		{
 			GiftizBinding.buttonClicked();
 		}
 		// Short-circuit evaluation means the Facebook button is neither drawn nor clickable once a
 		// Facebook id is stored.
 		if((MB_PersistentData.m_instance.GetFaceBookId().Length == 0)&&(m_face2.GuiButton(Utility_Misc.UpdateDimension(m_face2.m_position)
-				,string.Empty, m_face2.m_style,m_mon,null,false) )){
+				,string.Empty, m_face2.m_style,m_buttonsBlocked,null,false) )){
 			if (MB_PersistentData.m_instance.GetSocialNetwork().IsLoginFaceBook() == false)
 			{
 				m_menu.SetState(MB_Menu.MB_MenuState.MB_MenuStateSettings, false, MB_PersistentData.m_instance.m_world, true, false, 1);
@@ -344,28 +344,28 @@ public class MB_Menu_Main : MonoBehaviour
 		DrawPoppop();
 	}
 	
-	public void GetGiftizButtonTexture(out Texture2D t1, out Texture2D t2)
+	public void GetGiftizButtonTexture(out Texture2D normalTexture, out Texture2D activeTexture)
 	{
 		switch (GiftizBinding.giftizButtonState)
 		{
 		case GiftizBinding.GiftizButtonState.Invisible:
-			t1 = m_textureInvisible;
-			t2 = m_textureInvisiblea;
+			normalTexture = m_textureInvisible;
+			activeTexture = m_textureInvisiblea;
 			break;
 		case GiftizBinding.GiftizButtonState.Naked:
-			t1 = m_textureNaked;
-			t2 = m_textureNakeda;
+			normalTexture = m_textureNaked;
+			activeTexture = m_textureNakeda;
 			break;
 		case GiftizBinding.GiftizButtonState.Badge:
-			t1 = m_textureBadge;
-			t2 = m_textureBadgea;
+			normalTexture = m_textureBadge;
+			activeTexture = m_textureBadgea;
 			break;
 		case GiftizBinding.GiftizButtonState.Warning:
 		// Warning and any unknown state both fall back to the warning textures, so both outputs
 		// are always assigned.
 		default:
-			t1 = m_textureWarning;
-			t2 = m_textureWarninga;
+			normalTexture = m_textureWarning;
+			activeTexture = m_textureWarninga;
 			break;
 		}
 	}

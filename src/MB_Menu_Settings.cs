@@ -82,7 +82,7 @@ public class MB_Menu_Settings : MonoBehaviour
 
     private MB_Menu m_menu;
 
-    private MB_PopupType m_popupEnabledRestore = MB_PopupType.MB_PopupType_None;
+    private MB_PopupType m_popupType = MB_PopupType.MB_PopupType_None;
 
     private float m_angle;
 
@@ -113,7 +113,7 @@ public class MB_Menu_Settings : MonoBehaviour
         bool wordWrap = m_menu.m_style01.wordWrap;
         GUI.DrawTexture(Utility_Misc.UpdateDimension(Utility_Misc.m_screenRect), m_popupTransparent);
         GUI.DrawTexture(Utility_Misc.UpdateDimension(m_popupBackground.m_position), m_popupBackground.m_texture);
-        switch (m_popupEnabledRestore)
+        switch (m_popupType)
         {
             case MB_PopupType.MB_PopupType_Reset:
                 m_menu.m_style01.wordWrap = true;
@@ -121,13 +121,13 @@ public class MB_Menu_Settings : MonoBehaviour
                 m_menu.m_style01.wordWrap = wordWrap;
                 if (m_popupNo.GuiButton(Utility_Misc.UpdateDimension(m_popupNo.m_position), MB_PersistentData.m_instance.GetText(48), m_popupNo.m_style, false, m_menu.m_style01, false))
                 {
-                    m_popupEnabledRestore = MB_PopupType.MB_PopupType_None;
+                    m_popupType = MB_PopupType.MB_PopupType_None;
                 }
                 if (m_popupYes.GuiButton(Utility_Misc.UpdateDimension(m_popupYes.m_position), MB_PersistentData.m_instance.GetText(47), m_popupYes.m_style, false, m_menu.m_style01, false))
                 {
                     MB_PersistentData.m_instance.SavePrefs(true);
                     MB_PersistentData.m_instance.PlaySound("Menu", false, false);
-                    m_popupEnabledRestore = MB_PopupType.MB_PopupType_None;
+                    m_popupType = MB_PopupType.MB_PopupType_None;
                 }
                 break;
             case MB_PopupType.MB_PopupType_SynOk:
@@ -136,19 +136,19 @@ public class MB_Menu_Settings : MonoBehaviour
                 m_menu.m_style01.wordWrap = wordWrap;
                 if (m_popupNo.GuiButton(Utility_Misc.UpdateDimension(m_popupNo.m_position), MB_PersistentData.m_instance.GetText(131), m_popupNo.m_style, false, m_menu.m_style01, false))
                 {
-                    m_popupEnabledRestore = MB_PopupType.MB_PopupType_None;
+                    m_popupType = MB_PopupType.MB_PopupType_None;
                     MB_PersistentData.m_instance.GetPlayerID().ImportFrom();
                 }
                 if (m_popupYes.GuiButton(Utility_Misc.UpdateDimension(m_popupYes.m_position), MB_PersistentData.m_instance.GetText(132), m_popupYes.m_style, false, m_menu.m_style01, false))
                 {
-                    m_popupEnabledRestore = MB_PopupType.MB_PopupType_None;
+                    m_popupType = MB_PopupType.MB_PopupType_None;
                     MB_PersistentData.m_instance.GetPlayerID().ExportTo();
                 }
                 // Cancel drops the stored social id and the pending answer, so the connect button
                 // shows again and the sync popup does not come back.
                 if (m_popupCancel.GuiButton(Utility_Misc.UpdateDimension(m_popupCancel.m_position), string.Empty, m_popupCancel.m_style, false, m_menu.m_style01, false))
                 {
-                    m_popupEnabledRestore = MB_PopupType.MB_PopupType_None;
+                    m_popupType = MB_PopupType.MB_PopupType_None;
                     MB_PersistentData.m_instance.SetFaceBookId(string.Empty);
                     MB_PersistentData.m_instance.GetPlayerID().SetAckAnswer(MB_PlayerID.MB_AckAnswer.MB_AckAnswer_None);
                 }
@@ -161,7 +161,7 @@ public class MB_Menu_Settings : MonoBehaviour
                 {
                     // The social id and the pending answer are both cleared here, so the popup is
                     // not opened again on the next frame.
-                    m_popupEnabledRestore = MB_PopupType.MB_PopupType_None;
+                    m_popupType = MB_PopupType.MB_PopupType_None;
                     MB_PersistentData.m_instance.SetFaceBookId(string.Empty);
                     MB_PersistentData.m_instance.GetSocialNetwork().LogOut();
                     MB_PersistentData.m_instance.GetPlayerID().SetAckAnswer(MB_PlayerID.MB_AckAnswer.MB_AckAnswer_None);
@@ -173,7 +173,7 @@ public class MB_Menu_Settings : MonoBehaviour
                 m_menu.m_style01.wordWrap = wordWrap;
                 if (m_popupNoSync.GuiButton(Utility_Misc.UpdateDimension(m_popupNoSync.m_position), MB_PersistentData.m_instance.GetText(134), m_popupNoSync.m_style, false, m_menu.m_style01, false))
                 {
-                    m_popupEnabledRestore = MB_PopupType.MB_PopupType_None;
+                    m_popupType = MB_PopupType.MB_PopupType_None;
                     MB_PersistentData.m_instance.GetPlayerID().SetAckAnswer(MB_PlayerID.MB_AckAnswer.MB_AckAnswer_None);
                 }
                 break;
@@ -183,11 +183,11 @@ public class MB_Menu_Settings : MonoBehaviour
                 m_menu.m_style01.wordWrap = wordWrap;
                 if (m_popupNo.GuiButton(Utility_Misc.UpdateDimension(m_popupNo.m_position), MB_PersistentData.m_instance.GetText(139), m_popupNo.m_style, false, m_menu.m_style01, false))
                 {
-                    m_popupEnabledRestore = MB_PopupType.MB_PopupType_None;
+                    m_popupType = MB_PopupType.MB_PopupType_None;
                 }
                 if (m_popupYes.GuiButton(Utility_Misc.UpdateDimension(m_popupYes.m_position), MB_PersistentData.m_instance.GetText(138), m_popupYes.m_style, false, m_menu.m_style01, false))
                 {
-                    m_popupEnabledRestore = MB_PopupType.MB_PopupType_None;
+                    m_popupType = MB_PopupType.MB_PopupType_None;
                     MB_PersistentData.m_instance.GetPlayerID().LogOut();
                 }
                 break;
@@ -200,32 +200,30 @@ public class MB_Menu_Settings : MonoBehaviour
         m_menu.DrawBackground();
         // Rect is a struct, so moving the copy one screen width to the right does not change the
         // stored cog position. The second cog turns the other way.
-        Rect m_position = m_cogs.m_position;
-        Utility_Misc.DrawTextureRotation(m_position, new Rect(0f, 0f, 0f, 0f), m_angle, m_cogs.m_texture);
-        m_position.x += Utility_Misc.m_screenRect.width;
-        Utility_Misc.DrawTextureRotation(m_position, new Rect(0f, 0f, 0f, 0f), 0f - m_angle, m_cogs.m_texture);
+        Rect cogRect = m_cogs.m_position;
+        Utility_Misc.DrawTextureRotation(cogRect, new Rect(0f, 0f, 0f, 0f), m_angle, m_cogs.m_texture);
+        cogRect.x += Utility_Misc.m_screenRect.width;
+        Utility_Misc.DrawTextureRotation(cogRect, new Rect(0f, 0f, 0f, 0f), 0f - m_angle, m_cogs.m_texture);
         // While any popup is open every control drawn below is disabled, so only the popup buttons
         // drawn afterwards can take input.
-        GUI.enabled = (m_popupEnabledRestore == MB_PopupType.MB_PopupType_None);
+        GUI.enabled = (m_popupType == MB_PopupType.MB_PopupType_None);
         if (MB_PersistentData.m_instance.GetStoreKit().IsOutOfOrderEnable())
         {
             GUI.enabled = false;
         }
-        // GUIStyleState is a class, so changing this copied reference changes the button style's
-        // normal state. The same texture is used for normal and active, so pressing the button
-        // does not change its look.
-        GUIStyleState normal = m_sound.m_style.normal;
-        Texture2D texture2D;
+        // The same texture is used for normal and active, so pressing the button does not change
+        // its look.
+        Texture2D buttonTexture;
         if (MB_PersistentData.m_instance.m_settings.m_sound)
         {
-            texture2D = m_buttonsoundOn;
+            buttonTexture = m_buttonsoundOn;
         }
         else
         {
-            texture2D = m_buttonsoundOff;
+            buttonTexture = m_buttonsoundOff;
         }
-        m_sound.m_style.active.background = texture2D;
-        normal.background = texture2D;
+        m_sound.m_style.active.background = buttonTexture;
+        m_sound.m_style.normal.background = buttonTexture;
         if (m_sound.GuiButton(Utility_Misc.UpdateDimension(m_sound.m_position), string.Empty, m_sound.m_style, false, null, false))
         {
             if (MB_PersistentData.m_instance.m_settings.m_sound)
@@ -249,17 +247,16 @@ public class MB_Menu_Settings : MonoBehaviour
             // The menu sound plays after the toggle, so it uses the volume that was just set.
             MB_PersistentData.m_instance.PlaySound("Menu", false, true);
         }
-        GUIStyleState normal2 = m_soundFx.m_style.normal;
         if (MB_PersistentData.m_instance.m_settings.m_soundFx)
         {
-            texture2D = m_buttonsoundFxOn;
+            buttonTexture = m_buttonsoundFxOn;
         }
         else
         {
-            texture2D = m_buttonsoundFxOff;
+            buttonTexture = m_buttonsoundFxOff;
         }
-        m_soundFx.m_style.active.background = texture2D;
-        normal2.background = texture2D;
+        m_soundFx.m_style.active.background = buttonTexture;
+        m_soundFx.m_style.normal.background = buttonTexture;
         if (m_soundFx.GuiButton(Utility_Misc.UpdateDimension(m_soundFx.m_position), string.Empty, m_soundFx.m_style, false, null, false))
         {
             if (MB_PersistentData.m_instance.m_settings.m_soundFx)
@@ -275,7 +272,7 @@ public class MB_Menu_Settings : MonoBehaviour
         // through the sync popups.
         if (MB_PersistentData.m_instance.GetFaceBookId().Length == 0 && m_reset.GuiButton(Utility_Misc.UpdateDimension(m_reset.m_position), MB_PersistentData.m_instance.GetText(43), m_reset.m_style, false, m_menu.m_style01, false))
         {
-            m_popupEnabledRestore = MB_PopupType.MB_PopupType_Reset;
+            m_popupType = MB_PopupType.MB_PopupType_Reset;
         }
         if (m_more.GuiButton(Utility_Misc.UpdateDimension(m_more.m_position), MB_PersistentData.m_instance.GetText(44), m_more.m_style, false, m_menu.m_style01, false))
         {
@@ -317,7 +314,7 @@ public class MB_Menu_Settings : MonoBehaviour
                 MB_PersistentData.m_instance.GetSocialNetwork().FacebookShare(string.Empty, string.Empty, string.Empty, true);
             }
         }
-        else if (m_popupEnabledRestore == MB_PopupType.MB_PopupType_None)
+        else if (m_popupType == MB_PopupType.MB_PopupType_None)
         {
             // Only checked when no popup is open, so a pending answer waits until the current
             // popup closes, then opens the matching popup on the next frame. Any other answer
@@ -326,20 +323,20 @@ public class MB_Menu_Settings : MonoBehaviour
             switch (ackAnswer)
             {
                 case MB_PlayerID.MB_AckAnswer.MB_AckAnswer_Ok:
-                    m_popupEnabledRestore = MB_PopupType.MB_PopupType_SynOk;
+                    m_popupType = MB_PopupType.MB_PopupType_SynOk;
                     break;
                 case MB_PlayerID.MB_AckAnswer.MB_AckAnswer_Error:
-                    m_popupEnabledRestore = MB_PopupType.MB_PopupType_SyncError;
+                    m_popupType = MB_PopupType.MB_PopupType_SyncError;
                     break;
                 case MB_PlayerID.MB_AckAnswer.MB_AckAnswer_Error2:
-                    m_popupEnabledRestore = MB_PopupType.MB_PopupType_Error2;
+                    m_popupType = MB_PopupType.MB_PopupType_Error2;
                     break;
             }
             // Choosing to leave only opens a confirmation. The pending answer is cleared first so
             // a stale result cannot replace the confirmation popup.
             if (m_faceBookLogout.GuiButton(Utility_Misc.UpdateDimension(m_faceBookLogout.m_position), MB_PersistentData.m_instance.GetText(127), m_faceBookLogout.m_style, false, m_menu.m_style01, false))
             {
-                m_popupEnabledRestore = MB_PopupType.MB_PopupType_Reset2;
+                m_popupType = MB_PopupType.MB_PopupType_Reset2;
                 MB_PersistentData.m_instance.GetPlayerID().SetAckAnswer(MB_PlayerID.MB_AckAnswer.MB_AckAnswer_None);
             }
         }
@@ -348,7 +345,7 @@ public class MB_Menu_Settings : MonoBehaviour
         if (MB_PersistentData.m_instance.GetPlayerID().m_ok)
         {
             MB_PersistentData.m_instance.GetPlayerID().SetAckAnswer(MB_PlayerID.MB_AckAnswer.MB_AckAnswer_None);
-            m_popupEnabledRestore = MB_PopupType.MB_PopupType_None;
+            m_popupType = MB_PopupType.MB_PopupType_None;
             MB_PersistentData.m_instance.GetPlayerID().m_ok = false;
         }
         m_menu.m_style01.normal.textColor = textColor;
@@ -360,7 +357,7 @@ public class MB_Menu_Settings : MonoBehaviour
             // Leaving the page closes any open popup, so it does not show again when the page is
             // next opened.
             m_menu.SetState(MB_Menu.MB_MenuState.MB_MenuStateMain, false, MB_PersistentData.m_instance.m_world, true, true, 1);
-            m_popupEnabledRestore = MB_PopupType.MB_PopupType_None;
+            m_popupType = MB_PopupType.MB_PopupType_None;
         }
         GUI.enabled = true;
         if (MB_PersistentData.m_instance.GetStoreKit().IsOutOfOrderEnable())
@@ -370,7 +367,7 @@ public class MB_Menu_Settings : MonoBehaviour
         // The popup is drawn after GUI.enabled is set back to true, so its buttons stay clickable
         // while the page behind it stays disabled. The store's out-of-order state still disables
         // them as well.
-        if (m_popupEnabledRestore != 0)
+        if (m_popupType != MB_PopupType.MB_PopupType_None)
         {
             OnGUIPopup();
         }
@@ -381,9 +378,9 @@ public class MB_Menu_Settings : MonoBehaviour
     /// Loads the flag for the new language from that language's folder, using the current flag
     /// texture's name. The first argument is not used.
     /// </summary>
-    public void ResetLanguage(string lang, string lreal)
+    public void ResetLanguage(string language, string originalLanguage)
     {
-        string path = "Bitmaps/Menus/Settings/Languages/" + lreal + "/";
+        string path = "Bitmaps/Menus/Settings/Languages/" + originalLanguage + "/";
         m_flag.m_texture = (Resources.Load(path + m_flag.m_texture.name) as Texture2D);
     }
 }

@@ -117,10 +117,10 @@ public class MB_Menu_Store : MonoBehaviour
             m_angle -= 360f;
         }
 
-        // Blends between white and m_colorBlink as the angle turns; 0.017453292 converts degrees
+        // Blends between white and m_colorBlink as the angle turns; Mathf.Deg2Rad converts degrees
         // to radians. At sin = 1 the result is white, at sin = -1 it is m_colorBlink, at 0 the
         // midpoint.
-        m_color     = (m_colorBlink + Color.white) / 2f + Mathf.Sin(0.017453292f * m_angle) * (Color.white - m_colorBlink) / 2f;
+        m_color     = (m_colorBlink + Color.white) / 2f + Mathf.Sin(Mathf.Deg2Rad * m_angle) * (Color.white - m_colorBlink) / 2f;
         // Alpha is forced to 1 because the blend formula would otherwise also average the alpha
         // channel.
         m_color.a   = 1f;
@@ -163,8 +163,8 @@ public class MB_Menu_Store : MonoBehaviour
     {
         GUIStyleState style;
 
-        bool   str;
-        bool   changeBackground;
+        bool   wordWrap;
+        bool   tabSelected;
 
         string description;
 
@@ -203,10 +203,10 @@ public class MB_Menu_Store : MonoBehaviour
         m_style01.normal.background = style.background = m_buttonsState == MB_PersistentData.MB_ShopItemType.MB_TypePlayers ? m_charactersTextureOn : m_charactersTextureOff;
         // The toggle returns true while the players tab is already active too, so the list is only
         // reloaded and the index reset when the tab actually changes.
-        changeBackground = GUI.Toggle(Utility_Misc.UpdateDimension(m_buttonPlayers), m_buttonsState == MB_PersistentData.MB_ShopItemType.MB_TypePlayers, "", m_style01);
+        tabSelected = GUI.Toggle(Utility_Misc.UpdateDimension(m_buttonPlayers), m_buttonsState == MB_PersistentData.MB_ShopItemType.MB_TypePlayers, "", m_style01);
         Utility_Misc.DrawText(Utility_Misc.UpdateDimension(m_buttonPlayers), MB_PersistentData.m_instance.GetText(103), m_menu.m_style01, false, 2, 2, m_menu.m_style01.normal.textColor, Color.black, TextAnchor.MiddleCenter, Vector3.one);
 
-        if (changeBackground == true)
+        if (tabSelected == true)
         {
             if (m_buttonsState != MB_PersistentData.MB_ShopItemType.MB_TypePlayers)
             {
@@ -222,10 +222,10 @@ public class MB_Menu_Store : MonoBehaviour
 
         // toggle button
         m_style01.normal.background = style.background = m_buttonsState == MB_PersistentData.MB_ShopItemType.MB_TypeBonus ? m_bonusTextureOn : m_bonusTextureOff;
-        changeBackground = GUI.Toggle(Utility_Misc.UpdateDimension(m_buttonBonus), m_buttonsState == MB_PersistentData.MB_ShopItemType.MB_TypeBonus, "", m_style01);
+        tabSelected = GUI.Toggle(Utility_Misc.UpdateDimension(m_buttonBonus), m_buttonsState == MB_PersistentData.MB_ShopItemType.MB_TypeBonus, "", m_style01);
         Utility_Misc.DrawText(Utility_Misc.UpdateDimension(m_buttonBonus), MB_PersistentData.m_instance.GetText(104), m_menu.m_style01, false, 2, 2, m_menu.m_style01.normal.textColor, Color.black, TextAnchor.MiddleCenter, Vector3.one);
 
-        if (changeBackground == true)
+        if (tabSelected == true)
         {
             if (m_buttonsState != MB_PersistentData.MB_ShopItemType.MB_TypeBonus)
             {
@@ -318,13 +318,13 @@ public class MB_Menu_Store : MonoBehaviour
         Utility_Misc.DrawText(Utility_Misc.UpdateDimension(m_itemName), "" + MB_PersistentData.m_instance.GetText(item.m_nameIndex), m_menu.m_style05, false, 2, 2, item.m_buyable == true ? Color.black : Color.white, Color.black, TextAnchor.MiddleCenter, Vector3.one);
 
         /* description */
-        str = m_menu.m_style02.wordWrap;
+        wordWrap = m_menu.m_style02.wordWrap;
 
         m_menu.m_style02.wordWrap = true;
 
         Utility_Misc.DrawText(Utility_Misc.UpdateDimension(m_itemDescription), description, m_menu.m_style02, false, 2, 2, item.m_buyable == true ? Color.black : Color.white, Color.black, TextAnchor.UpperCenter, Vector3.one);
 
-        m_menu.m_style02.wordWrap = str;
+        m_menu.m_style02.wordWrap = wordWrap;
 
         rect                    = new Rect(m_itemImage);
 
