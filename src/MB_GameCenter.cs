@@ -128,7 +128,7 @@ public class MB_GameCenter : MonoBehaviour
     }    
   }
   
-  public void OnGUIDisplay(bool leadearBoard)
+  public void OnGUIDisplay(bool leaderBoard)
   {
   }
 }

@@ -293,7 +293,7 @@ public class MB_LeaderBoard : MonoBehaviour
 		
 
 		
-		string empty = Utility_Misc.Md5Sum( score + 
+		string hash = Utility_Misc.Md5Sum( score + 
 		                                    "N" + MB_PersistentData.m_instance.WorldGetGlobalScoreWorld(0) + 
 		                                    "4" + cups + 
 		                                    "0" + MB_PersistentData.m_instance.WorldGetGlobalScoreWorld(1) + 
@@ -304,7 +304,7 @@ public class MB_LeaderBoard : MonoBehaviour
 											"#" + platform +
 		                                    "-" + (cWorld+1) + "," + (cLevel+1) + "," + MB_PersistentData.m_instance.m_worlds[cWorld].m_levels[cLevel].m_score );
 
-		string empty2 = Utility_Misc.Md5Sum( "N" + MB_PersistentData.m_instance.WorldGetGlobalScoreWorld(4) + 
+		string hash2 = Utility_Misc.Md5Sum( "N" + MB_PersistentData.m_instance.WorldGetGlobalScoreWorld(4) + 
 		                                     "4" );
 		
 		StartCoroutine( SendDBPlayer( m_urlSendPlayer + "?code=" + code + 
@@ -312,8 +312,8 @@ public class MB_LeaderBoard : MonoBehaviour
 		                                                "&score=" + score + 
 		                                                "&cups=" + cups + 
 		             											"&platform=" + platform +
-		                                                "&hash=" + empty + 
-		                                                "&hash2=" + empty2 + 
+		                                                "&hash=" + hash + 
+		                                                "&hash2=" + hash2 + 
 		                                                "&version=" + MB_PersistentData.m_instance.m_version.Replace(" ",string.Empty) +
 		                                                 urlArgs + 
 		                                                 (!MB_PersistentData.m_instance.GetWorldBought()?"&world=" + (cWorld+1) : string.Empty ) ) );

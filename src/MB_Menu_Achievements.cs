@@ -50,15 +50,12 @@ public class MB_Menu_Achievements : MonoBehaviour
 
 		// GUI - Buttons
 		{
-			GUIStyleState state;
 			bool clicked;
-			Texture2D tempTex;
 
 			// All
-			state = m_menu.m_style01.active;
 			// The shared style01 background is switched per toggle to show its on or off texture.
 			// It is reset to null below so other users of style01 do not inherit it.
-			m_menu.m_style01.normal.background = state.background = tempTex = m_buttonsState == MB_MenuAchButtonsState.MB_StateAll ? m_allTextureOn : m_allTextureOff;
+			m_menu.m_style01.normal.background = m_menu.m_style01.active.background = m_buttonsState == MB_MenuAchButtonsState.MB_StateAll ? m_allTextureOn : m_allTextureOff;
 				clicked = GUI.Toggle(Utility_Misc.UpdateDimension(m_buttonAll), m_buttonsState == MB_MenuAchButtonsState.MB_StateAll, MB_PersistentData.m_instance.GetText(36), m_menu.m_style01);
 			// Acts only on a click of the button that is not already selected. The leaderboard is
 			// entered with val true and no fade, so its loaded data is kept.
@@ -69,8 +66,7 @@ public class MB_Menu_Achievements : MonoBehaviour
 
 
 			// Achievements
-			state = m_menu.m_style01.active;
-			m_menu.m_style01.normal.background = state.background = tempTex = m_buttonsState == MB_MenuAchButtonsState.MB_StateAchievements ? m_achTextureOn : m_achTextureOff;
+			m_menu.m_style01.normal.background = m_menu.m_style01.active.background = m_buttonsState == MB_MenuAchButtonsState.MB_StateAchievements ? m_achTextureOn : m_achTextureOff;
 				clicked = GUI.Toggle(Utility_Misc.UpdateDimension(m_buttonAchievements), m_buttonsState == MB_MenuAchButtonsState.MB_StateAchievements, MB_PersistentData.m_instance.GetText(40), m_menu.m_style01);
 			if (clicked && m_buttonsState != MB_MenuAchButtonsState.MB_StateAchievements)
 			{
@@ -78,8 +74,7 @@ public class MB_Menu_Achievements : MonoBehaviour
 			}
 
 			// Reset
-			state = m_menu.m_style01.active;
-			m_menu.m_style01.normal.background = state.background = tempTex = null;
+			m_menu.m_style01.normal.background = m_menu.m_style01.active.background = null;
 		}
 
 

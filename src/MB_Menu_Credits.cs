@@ -117,18 +117,17 @@ public class MB_Menu_Credits : MonoBehaviour
 	public void				OnGUI()
 	{
 		int					i;
-		Rect				rectFilm;
+		Rect				rect;
 		
-		rectFilm = m_filmClip;
 		GUI.depth = m_depth;
 		m_menu.DrawBackground();
 		
 		// cogs
-		rectFilm = m_cogs.m_position;
-		Utility_Misc.DrawTextureRotation(rectFilm, new Rect(0.0f, 0.0f, 0.0f, 0.0f), m_angle, m_cogs.m_texture);
+		rect = m_cogs.m_position;
+		Utility_Misc.DrawTextureRotation(rect, new Rect(0.0f, 0.0f, 0.0f, 0.0f), m_angle, m_cogs.m_texture);
 		// The second cog is one screen width to the right and turns in the opposite direction.
-		rectFilm.x += Utility_Misc.m_screenRect.width;
-		Utility_Misc.DrawTextureRotation(rectFilm, new Rect(0.0f, 0.0f, 0.0f, 0.0f), -m_angle, m_cogs.m_texture);
+		rect.x += Utility_Misc.m_screenRect.width;
+		Utility_Misc.DrawTextureRotation(rect, new Rect(0.0f, 0.0f, 0.0f, 0.0f), -m_angle, m_cogs.m_texture);
 		
 		// title
 		if (MB_PersistentData.m_instance.GetLanguage() != "_Ru")
@@ -151,14 +150,14 @@ public class MB_Menu_Credits : MonoBehaviour
 		GUI.DrawTexture(Utility_Misc.UpdateDimension(m_logo.m_position, m_filmClip), m_logo.m_texture);
 		Utility_Misc.m_screenRectWindowCur = Utility_Misc.m_screenRectWindow;
 		GUI.EndGroup();
-		rectFilm = m_film;
+		rect = m_film;
 		for (i = 0; i < m_filmsData.Length; i++)
 		{
 			// Each slot draws its random frame and then the shared overlay at index 0 on top,
 			// stepping right by one slot width.
-			GUI.DrawTexture(Utility_Misc.UpdateDimension(rectFilm), m_films[m_filmsData[i].m_index+1]);
-			GUI.DrawTexture(Utility_Misc.UpdateDimension(rectFilm), m_films[0]);
-			rectFilm.x += rectFilm.width;
+			GUI.DrawTexture(Utility_Misc.UpdateDimension(rect), m_films[m_filmsData[i].m_index+1]);
+			GUI.DrawTexture(Utility_Misc.UpdateDimension(rect), m_films[0]);
+			rect.x += rect.width;
 		}
 		
 		// chars
@@ -170,11 +169,11 @@ public class MB_Menu_Credits : MonoBehaviour
 		GUI.BeginGroup(Utility_Misc.UpdateDimension(m_windowClip));
 		for (i = 0; i < m_namesNb; i++)
 		{
-			rectFilm = m_namesStart;
+			rect = m_namesStart;
 			// Rows keep a fixed spacing from the scrolling offset; text outside m_windowClip is
 			// cut off by the group.
-			rectFilm.y = m_deltaY + (i * m_namesDeltaY);
-			Utility_Misc.DrawText(Utility_Misc.UpdateDimension(rectFilm, m_windowClip), MB_PersistentData.m_instance.GetText(MB_PersistentData.m_instance.m_firstCreditsIndex + i), m_menu.m_style02, false, 0, 0, m_color02, Color.black, TextAnchor.MiddleCenter, Vector3.one);
+			rect.y = m_deltaY + (i * m_namesDeltaY);
+			Utility_Misc.DrawText(Utility_Misc.UpdateDimension(rect, m_windowClip), MB_PersistentData.m_instance.GetText(MB_PersistentData.m_instance.m_firstCreditsIndex + i), m_menu.m_style02, false, 0, 0, m_color02, Color.black, TextAnchor.MiddleCenter, Vector3.one);
 		}
 		GUI.EndGroup();
 		

@@ -161,8 +161,6 @@ public class MB_Menu_Store : MonoBehaviour
 
     public void OnGUI()
     {
-        GUIStyleState style;
-
         bool   wordWrap;
         bool   tabSelected;
 
@@ -197,10 +195,8 @@ public class MB_Menu_Store : MonoBehaviour
         }
 
         /* bonuses/characters ON/OFF */
-        style   = m_style01.active;
-
         // toggle button
-        m_style01.normal.background = style.background = m_buttonsState == MB_PersistentData.MB_ShopItemType.MB_TypePlayers ? m_charactersTextureOn : m_charactersTextureOff;
+        m_style01.normal.background = m_style01.active.background = m_buttonsState == MB_PersistentData.MB_ShopItemType.MB_TypePlayers ? m_charactersTextureOn : m_charactersTextureOff;
         // The toggle returns true while the players tab is already active too, so the list is only
         // reloaded and the index reset when the tab actually changes.
         tabSelected = GUI.Toggle(Utility_Misc.UpdateDimension(m_buttonPlayers), m_buttonsState == MB_PersistentData.MB_ShopItemType.MB_TypePlayers, "", m_style01);
@@ -218,10 +214,8 @@ public class MB_Menu_Store : MonoBehaviour
             m_buttonsState = MB_PersistentData.MB_ShopItemType.MB_TypePlayers;
         }
 
-        style = m_style01.active;
-
         // toggle button
-        m_style01.normal.background = style.background = m_buttonsState == MB_PersistentData.MB_ShopItemType.MB_TypeBonus ? m_bonusTextureOn : m_bonusTextureOff;
+        m_style01.normal.background = m_style01.active.background = m_buttonsState == MB_PersistentData.MB_ShopItemType.MB_TypeBonus ? m_bonusTextureOn : m_bonusTextureOff;
         tabSelected = GUI.Toggle(Utility_Misc.UpdateDimension(m_buttonBonus), m_buttonsState == MB_PersistentData.MB_ShopItemType.MB_TypeBonus, "", m_style01);
         Utility_Misc.DrawText(Utility_Misc.UpdateDimension(m_buttonBonus), MB_PersistentData.m_instance.GetText(104), m_menu.m_style01, false, 2, 2, m_menu.m_style01.normal.textColor, Color.black, TextAnchor.MiddleCenter, Vector3.one);
 

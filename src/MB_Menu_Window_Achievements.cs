@@ -94,7 +94,7 @@ public class MB_Menu_Window_Achievements : MB_Window
       // Only special achievements can be hidden; a normal one shows its name, text and points even
       // when locked, though its icon still switches to the locked texture.
       bool                                 unlocked    = !achievement.m_special || !MB_PersistentData.m_instance.IsAchievementLocked(achievementsSort[i]);
-      MB_Menu_Window_Achievements.MB_Menu_WindowItem item        = new MB_Menu_Window_Achievements.MB_Menu_WindowItem();
+      MB_Menu_WindowItem item        = new MB_Menu_WindowItem();
 
       item.m_icon = new MB_Menu.MB_Menu_Texture(m_icon);
       item.m_icon.m_texture = MB_PersistentData.m_instance.IsAchievementLocked(achievementsSort[i]) ? m_AchievementLocked : achievement.m_image;

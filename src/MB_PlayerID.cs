@@ -145,7 +145,7 @@ public class MB_PlayerID : MonoBehaviour
 														+ MB_PersistentData.m_instance.GetFaceBookId() 
 														+ "p");
 		
-		StartCoroutine(SendMessage (tmpStr));
+		StartCoroutine(SendRequest (tmpStr));
 	}
 	
 	public void ExportTo ()
@@ -164,7 +164,7 @@ public class MB_PlayerID : MonoBehaviour
 														+ MB_PersistentData.m_instance.GetFaceBookId() 
 														+ "p");
 		
-		StartCoroutine(SendMessage (tmpStr));
+		StartCoroutine(SendRequest (tmpStr));
 	}
 	
 	public void LogOut ()
@@ -179,10 +179,10 @@ public class MB_PlayerID : MonoBehaviour
 														+ MB_PersistentData.m_instance.GetFaceBookId() 
 														+ "0");
 
-		StartCoroutine(SendMessage (tmpStr));
+		StartCoroutine(SendRequest (tmpStr));
 	}
 	
-	IEnumerator SendMessage (string url)
+	IEnumerator SendRequest (string url)
 	{
 		m_ok = false;
 		WWW www = new WWW (url);

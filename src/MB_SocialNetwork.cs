@@ -22,7 +22,7 @@ public class MB_SocialNetwork : MonoBehaviour
 	
 	private string 		m_userName = string.Empty;
 	private string 		m_userPass = string.Empty;
-	private string 		m_str = string.Empty;
+	private string 		m_strMessage = string.Empty;
 	private string 		m_strAppName = string.Empty;
 	private string 		m_strCaption = string.Empty;
 	private string 		m_message = string.Empty;
@@ -102,9 +102,9 @@ public class MB_SocialNetwork : MonoBehaviour
 		return m_userPass;
 	}
 	
-	public void SetUserPass (string name)
+	public void SetUserPass (string pass)
 	{
-		m_userPass = name;
+		m_userPass = pass;
 	}
 	
 	public bool GetLoginFacebook ()
@@ -191,26 +191,26 @@ public class MB_SocialNetwork : MonoBehaviour
 		string graphAction = "/" + m_faceBookAppID + "/feed";
 		
 		string picStr = m_appIconPath + "Character0" + (MB_PersistentData.m_instance.GetCharacter () + 1).ToString ()  + ".png";
-		Dictionary<string,string> var = new Dictionary<string, string> ();
+		Dictionary<string,string> parameters = new Dictionary<string, string> ();
 		
 		if (!m_faceBookJustConnect) {
-			var ["message"] = m_str;
-			var ["name"] = m_strAppName;
-			var ["link"] = MB_PersistentData.m_caltabexFaceBook;
-			var ["picture"] = picStr;
-			var ["caption"] = m_strCaption;
-			FacebookAndroid.graphRequest("/me/feed", "POST", var );
+			parameters ["message"] = m_strMessage;
+			parameters ["name"] = m_strAppName;
+			parameters ["link"] = MB_PersistentData.m_caltabexFaceBook;
+			parameters ["picture"] = picStr;
+			parameters ["caption"] = m_strCaption;
+			FacebookAndroid.graphRequest("/me/feed", "POST", parameters );
 			
-			FacebookAndroid.graphRequest (graphAction, "POST", var);
+			FacebookAndroid.graphRequest (graphAction, "POST", parameters);
 		} else {
-			FacebookAndroid.graphRequest ("/me/", "GET", var);
+			FacebookAndroid.graphRequest ("/me/", "GET", parameters);
 		}
 	}
 	
 	// Message to share !
 	public void PostOnFacebook(string str, string appName, string caption)
 	{
-		m_str = str;
+		m_strMessage = str;
 		m_strAppName = appName;
 		m_strCaption = caption;
 		
@@ -253,7 +253,7 @@ public class MB_SocialNetwork : MonoBehaviour
 
 	public void SendMessageTwitter()
 	{
-		TwitterAndroid.postUpdate( m_str + " " + m_twitterFlags + " #Android");
+		TwitterAndroid.postUpdate( m_strMessage + " " + m_twitterFlags + " #Android");
 	}
 	
 	public void TwitterShareIn(string str)
@@ -277,7 +277,7 @@ public class MB_SocialNetwork : MonoBehaviour
 
 	public void PostOnTwitter(string str)
 	{
-		m_str = str;
+		m_strMessage = str;
 		m_twitterRetryNb = 0;
 		PostOnTwitter ();
 	}
